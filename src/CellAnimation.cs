@@ -121,7 +121,7 @@ public class CellAnimation : MonoBehaviour {
         ShowAppearAnim(afterPlayAnim);
     }
 
-    public void ShowAppearAnim(Action afterPlayShowAnim)
+    public void ShowAppearAnim(Action afterPlayShowAnim = null)
     {
         m_isPlayBack = false;
         m_afterShowAnimation = afterPlayShowAnim;

@@ -136,7 +136,7 @@ public class LinkGameBase
             garbage.Add(randomGarbage);
         }
         //剩下的随机挑选补足给定的垃圾种类
-        for (int i = garbage.Count - 1; i < m_LEVELS_DATA.GarbageCount; i++)
+        for (int i = garbage.Count; i < m_LEVELS_DATA.GarbageCount; i++)
         {
             List<GARBAGE_DATA> garbageL = Singleton<Formula>.Instance.RandomItemInList(garbageList);
             GARBAGE_DATA randomGarbage = Singleton<Formula>.Instance.RandomItemInList(garbageL);

@@ -142,7 +142,7 @@ public class LinkGameMove : LinkGameBase
     {
         // Only tiles strictly between the two removed cells shift by one here; tiles past the far
         // cell are left to the Furthest pass.
-        for (int Row = nearestCell.Row + 1; Row < m_mapData.Row; Row++)
+        for (int Row = nearestCell.Row + 1; Row < furthestCell.Row; Row++)
         {
             Cell tempCell = m_map.FindCell(Row, nearestCell.Col);
 
@@ -401,7 +401,7 @@ public class LinkGameMove : LinkGameBase
     {
         // Only columns strictly before the far cell shift, which leaves the rest to
         // FurthestCellMoveIncreasingLeft.
-        for (int Col = nearestCell.Col + 1; Col < m_mapData.Column; Col++)
+        for (int Col = nearestCell.Col + 1; Col < furthestCell.Col; Col++)
         {
             Cell tempCell = m_map.FindCell(nearestCell.Row, Col);
 

@@ -1,4 +1,3 @@
-using UI.DOTweenUI;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Events;

@@ -485,7 +485,7 @@ public class UICell:MonoBehaviour
     /// A temporary clone with its own Cell copy carries the look during the move, so the real cell
     /// data is never touched by the animation.
     /// </summary>
-    public void MoveToOtherCellPos(UICell toCell, System.Action onMoveDone)
+    public void MoveToOtherCellPos(UICell toCell, System.Action onMoveDone = null)
     {
         var moveCell = Instantiate(this, transform.parent.parent, false);
         moveCell.CELL = new Cell();
@@ -507,7 +507,7 @@ public class UICell:MonoBehaviour
         });
     }
 
-    public void SplitToOtherCells(UICell toCell, System.Action onMoveDone)
+    public void SplitToOtherCells(UICell toCell, System.Action onMoveDone = null)
     {
         // Splite runs before cloning, so the clone copies data with the split flag already cleared
         // by Show.

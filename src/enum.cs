@@ -1,6 +1,7 @@
 public enum Edirection
 {
     Foward,
+    Forward = Foward,
     Back
 }
 
