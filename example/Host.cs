@@ -21,6 +21,8 @@ public static class Host
         SceneManager.Register("BossSelect", BossSelectScene.Build);
         SceneManager.Register("Battle", BattleScene.Build);
         SceneManager.Register("MapEditor", MapEditorScene.Build);
+        SceneManager.SceneBuilt -= OnSceneBuilt;
+        SceneManager.SceneBuilt += OnSceneBuilt;
     }
 
     /// <summary>"game" loads Loading (which goes on to Home), "editor" loads MapEditor. Returns what was printed.</summary>
@@ -31,7 +33,9 @@ public static class Host
             RegisterScenes();
             if (mode == "game") SceneManager.LoadScene("Loading");
             else if (mode == "editor") SceneManager.LoadScene("MapEditor");
-            else Console.WriteLine("unknown mode '" + mode + "' (use game or editor)");
+            else { Console.WriteLine("unknown mode '" + mode + "' (use game or editor)"); return; }
+            // The screen is up after its first frame (its Start methods have run).
+            Engine.Step();
         });
     }
 
@@ -40,8 +44,20 @@ public static class Host
     /// input text, slider value, sprite (or a non-white colour) and [click].</summary>
     public static string Execute(string commandLine)
     {
-        return Capture(() => Run(commandLine ?? ""));
+        return Capture(() =>
+        {
+            var before = SceneStamp();
+            Run(commandLine ?? "");
+            // A command that brought up a new scene also runs its first frame, as the screen would.
+            if (SceneStamp() != before) Engine.Step();
+        });
     }
+
+    static int s_builds;
+    static void OnSceneBuilt(string name) { s_builds++; }
+
+    /// <summary>Changes whenever a scene is (re)built.</summary>
+    static int SceneStamp() => s_builds;
 
     static string Capture(Action action)
     {

@@ -96,12 +96,6 @@ namespace UnityEngine
             return null;
         }
         public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
-        public T GetComponentInChildren<T>(bool includeInactive = false)
-        {
-            var list = new List<T>();
-            Collect(list, includeInactive);
-            return list.Count > 0 ? list[0] : default;
-        }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
             var list = new List<T>();
@@ -124,7 +118,6 @@ namespace UnityEngine
         public override string name { get => m_go?.name; set => m_go.name = value; }
         public T GetComponent<T>() => m_go.GetComponent<T>();
         public Component GetComponent(Type type) => m_go.GetComponent(type);
-        public T GetComponentInChildren<T>(bool includeInactive = false) => m_go.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => m_go.GetComponentsInChildren<T>(includeInactive);
     }
 
@@ -143,12 +136,7 @@ namespace UnityEngine
         public Coroutine StartCoroutine(string methodName)
             => Engine.StartCoroutine(this, (IEnumerator)Engine.Method(GetType(), methodName)?.Invoke(this, null), methodName);
         public void StopCoroutine(string methodName) => Engine.StopCoroutines(c => c.m_owner == this && c.m_name == methodName);
-        public void StopCoroutine(IEnumerator routine) => Engine.StopCoroutines(c => c.m_owner == this && c.m_root == routine);
-        public void StopCoroutine(Coroutine routine) => Engine.StopCoroutines(c => c == routine);
-        public void StopAllCoroutines() => Engine.StopCoroutines(c => c.m_owner == this);
         public void Invoke(string methodName, float time) => Engine.s_invokes.Add(new Engine.Invocation { m_owner = this, m_name = methodName, m_at = Engine.s_time + time, m_frame = Engine.s_frame });
-        public void CancelInvoke() => Engine.s_invokes.RemoveAll(i => i.m_owner == this);
-        public void CancelInvoke(string methodName) => Engine.s_invokes.RemoveAll(i => i.m_owner == this && i.m_name == methodName);
     }
 
     public class Transform : Component, IEnumerable
@@ -201,7 +189,6 @@ namespace UnityEngine
 
         public Vector3 localPosition { get => m_localPos; set => m_localPos = value; }
         public Vector3 localScale { get => m_localScale; set => m_localScale = value; }
-        public Quaternion localRotation { get => m_localRot; set => m_localRot = value; }
         internal Vector3 lossyScale => m_parent == null ? m_localScale : Vector3.Scale(m_parent.lossyScale, m_localScale);
         public Vector3 position
         {

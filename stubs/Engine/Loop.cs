@@ -170,7 +170,7 @@ namespace UnityEngine
                 Debug.LogError("Coroutine couldn't be started because the the game object '" + mb.name + "' is inactive!");
                 return null;
             }
-            var co = new Coroutine { m_owner = mb, m_name = name, m_root = routine };
+            var co = new Coroutine { m_owner = mb, m_name = name };
             co.m_stack.Push(routine);
             s_coroutines.Add(co);
             Advance(co);
@@ -292,7 +292,6 @@ namespace UnityEngine
     {
         internal MonoBehaviour m_owner;
         internal string m_name;
-        internal IEnumerator m_root;
         internal readonly Stack<IEnumerator> m_stack = new Stack<IEnumerator>();
         internal double m_resume;
         internal int m_frame;
@@ -305,7 +304,6 @@ namespace UnityEngine
     {
         public float progress { get; set; }
         public bool isDone => progress >= 1f;
-        public bool allowSceneActivation { get; set; } = true;
     }
 
     public static class Time
@@ -317,7 +315,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) => Console.Out.WriteLine("[Log] " + message);
-        public static void LogFormat(string format, params object[] args) => Log(string.Format(format, args));
         public static void LogWarning(object message) => Console.Out.WriteLine("[Warning] " + message);
         public static void LogError(object message) => Console.Out.WriteLine("[Error] " + message);
         public static void LogException(Exception exception) => Console.Out.WriteLine("[Exception] " + exception);

@@ -9,8 +9,6 @@ namespace UnityEngine
     {
         public float x, y;
         public Vector2(float x, float y) { this.x = x; this.y = y; }
-        public static Vector2 zero => new Vector2(0, 0);
-        public static Vector2 one => new Vector2(1, 1);
         public static Vector2 right => new Vector2(1, 0);
         public static Vector2 operator +(Vector2 a, Vector2 b) => new Vector2(a.x + b.x, a.y + b.y);
         public static Vector2 operator -(Vector2 a, Vector2 b) => new Vector2(a.x - b.x, a.y - b.y);
@@ -35,7 +33,6 @@ namespace UnityEngine
         public static float Dot(Vector3 a, Vector3 b) => a.x * b.x + a.y * b.y + a.z * b.z;
         public static Vector3 Cross(Vector3 a, Vector3 b) => new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
         public static Vector3 Scale(Vector3 a, Vector3 b) => new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
-        public static Vector3 Lerp(Vector3 a, Vector3 b, float t) { t = Mathf.Clamp(t, 0f, 1f); return a + (b - a) * t; }
         public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
         public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
         public static Vector3 operator -(Vector3 a) => new Vector3(-a.x, -a.y, -a.z);
@@ -111,35 +108,11 @@ namespace UnityEngine
         internal static System.Random s_rng = new System.Random();
         /// <summary>min inclusive, max exclusive (min when max &lt;= min).</summary>
         public static int Range(int minInclusive, int maxExclusive) => maxExclusive <= minInclusive ? minInclusive : s_rng.Next(minInclusive, maxExclusive);
-        /// <summary>Both ends inclusive.</summary>
-        public static float Range(float minInclusive, float maxInclusive) => minInclusive + (float)s_rng.NextDouble() * (maxInclusive - minInclusive);
-        public static float value => (float)s_rng.NextDouble();
     }
 
-    public struct Keyframe
-    {
-        public float time, value;
-        public Keyframe(float time, float value) { this.time = time; this.value = value; }
-    }
-
-    /// <summary>Piecewise linear through its keys; with no keys, the line from (0,0) to (1,1).</summary>
-    [Serializable]
+    /// <summary>The line from (0,0) to (1,1).</summary>
     public class AnimationCurve
     {
-        Keyframe[] m_keys;
-        public AnimationCurve() : this(null) { }
-        public AnimationCurve(params Keyframe[] keys) { m_keys = keys != null && keys.Length > 0 ? keys : new[] { new Keyframe(0, 0), new Keyframe(1, 1) }; }
-        public float Evaluate(float time)
-        {
-            var k = m_keys;
-            if (time <= k[0].time) return k[0].value;
-            for (int i = 1; i < k.Length; i++)
-                if (time <= k[i].time)
-                {
-                    float span = k[i].time - k[i - 1].time;
-                    return span <= 0 ? k[i].value : k[i - 1].value + (k[i].value - k[i - 1].value) * (time - k[i - 1].time) / span;
-                }
-            return k[k.Length - 1].value;
-        }
+        public float Evaluate(float time) => Mathf.Clamp(time, 0f, 1f);
     }
 }

@@ -1,14 +1,14 @@
 // Stand-in for the game engine's animation, particle and audio components and assets (Animation,
 // AnimationClip, AnimationState, Animator, ParticleSystem, AudioClip, AudioSource, Sprite): plain
-// replacement so the project's code runs here. They play for a clip's length (default 1 s) as the
-// frames advance, then stop; nothing is drawn or heard.
+// replacement so the project's code runs here. Animation and ParticleSystem play for a clip's length
+// or their duration (default 1 s) as the frames advance, then stop; nothing is drawn or heard.
 using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
     public class Sprite : Object { }
-    public class AudioClip : Object { public float length { get; set; } = 1f; }
+    public class AudioClip : Object { }
     public class AnimationClip : Object { public float length { get; set; } = 1f; }
 
     public class AnimationState
@@ -71,8 +71,7 @@ namespace UnityEngine
 
     public class Animator : Behaviour
     {
-        string m_state;
-        public void Play(string stateName) { m_state = stateName; }
+        public void Play(string stateName) { }
     }
 
     /// <summary>Plays for duration seconds (default 1), then stops.</summary>
@@ -81,23 +80,16 @@ namespace UnityEngine
         [NonSerialized] bool m_playing;
         [NonSerialized] float m_elapsed;
         public float duration { get; set; } = 1f;
-        public bool isPlaying => m_playing;
         public bool isStopped => !m_playing;
         public void Play() { m_playing = true; m_elapsed = 0; }
-        public void Stop() { m_playing = false; }
         void ITick.Tick(float dt) { if (m_playing && (m_elapsed += dt) >= duration) m_playing = false; }
     }
 
-    public class AudioSource : Behaviour, ITick
+    public class AudioSource : Behaviour
     {
-        [NonSerialized] bool m_playing;
-        [NonSerialized] float m_elapsed;
         public AudioClip clip { get; set; }
         public bool loop { get; set; }
-        public float volume { get; set; } = 1f;
-        public bool isPlaying => m_playing;
-        public void Play() { m_playing = true; m_elapsed = 0; }
-        public void Stop() { m_playing = false; }
-        void ITick.Tick(float dt) { if (m_playing && !loop && (m_elapsed += dt) >= (clip != null ? clip.length : 1f)) m_playing = false; }
+        public void Play() { }
+        public void Stop() { }
     }
 }

@@ -76,13 +76,7 @@ namespace UnityEngine.UI
         }
     }
 
-    public class Slider : Selectable
-    {
-        float m_value;
-        public float minValue { get; set; } = 0f;
-        public float maxValue { get; set; } = 1f;
-        public float value { get => m_value; set => m_value = Mathf.Clamp(value, minValue, maxValue); }
-    }
+    public class Slider : Selectable { public float value { get; set; } }
 
     public class InputField : Selectable { public string text { get; set; } = ""; }
 
