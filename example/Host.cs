@@ -46,18 +46,16 @@ public static class Host
     {
         return Capture(() =>
         {
-            var before = SceneStamp();
+            int before = s_builds;
             Run(commandLine ?? "");
             // A command that brought up a new scene also runs its first frame, as the screen would.
-            if (SceneStamp() != before) Engine.Step();
+            if (s_builds != before && Time.time == s_builtAt) Engine.Step();
         });
     }
 
     static int s_builds;
-    static void OnSceneBuilt(string name) { s_builds++; }
-
-    /// <summary>Changes whenever a scene is (re)built.</summary>
-    static int SceneStamp() => s_builds;
+    static float s_builtAt;
+    static void OnSceneBuilt(string name) { s_builds++; s_builtAt = Time.time; }
 
     static string Capture(Action action)
     {
@@ -174,21 +172,43 @@ public static class Host
             if (inactive == null) inactive = go;
             return null;
         }
+        // "name[k]" picks the k-th child of that name (show prints repeated names so).
+        string name = parts[i];
+        int want = -1, open = name.LastIndexOf('[');
+        if (open > 0 && name.EndsWith("]") && int.TryParse(name.Substring(open + 1, name.Length - open - 2), out int k))
+        { want = k; name = name.Substring(0, open); }
         var t = go.transform;
+        int seen = 0;
         for (int c = 0; c < t.childCount; c++)
         {
             var ch = t.GetChild(c).gameObject;
-            if (ch.name != parts[i]) continue;
+            if (ch.name != name) continue;
+            if (want >= 0 && seen++ != want) continue;
             var hit = Walk(ch, parts, i + 1, ref inactive);
             if (hit != null) return hit;
         }
         return null;
     }
 
+    /// <summary>An object's name in a path: "name", or "name[k]" when siblings share it.</summary>
+    static string Segment(GameObject go)
+    {
+        var p = go.transform.parent;
+        if (p == null) return go.name;
+        int count = 0, index = 0;
+        for (int c = 0; c < p.childCount; c++)
+        {
+            var ch = p.GetChild(c).gameObject;
+            if (ch == go) index = count;
+            if (ch.name == go.name) count++;
+        }
+        return count > 1 ? go.name + "[" + index + "]" : go.name;
+    }
+
     public static string PathOf(GameObject go)
     {
-        var sb = new StringBuilder(go.name);
-        for (var t = go.transform.parent; t != null; t = t.parent) sb.Insert(0, t.gameObject.name + "/");
+        var sb = new StringBuilder(Segment(go));
+        for (var t = go.transform.parent; t != null; t = t.parent) sb.Insert(0, Segment(t.gameObject) + "/");
         return sb.ToString();
     }
 
@@ -221,8 +241,21 @@ public static class Host
         for (int i = 0; i < t.childCount; i++)
         {
             var ch = t.GetChild(i).gameObject;
-            ShowTree(ch, path + "/" + ch.name, sb);
+            ShowTree(ch, path + "/" + Segment(ch), sb);
         }
+    }
+
+    /// <summary>The board cell at the same place as go (a hint marker sits over its cell), if one alone is.</summary>
+    static string CellUnder(GameObject go)
+    {
+        string hit = null;
+        foreach (var cell in UnityEngine.Object.FindObjectsOfType<UICell>())
+        {
+            if (cell.gameObject == go || (cell.transform.position - go.transform.position).magnitude > 0.01f) continue;
+            if (hit != null) return "?";
+            hit = cell.name;
+        }
+        return hit ?? "?";
     }
 
     static bool Same(Color a, Color b) => a.r == b.r && a.g == b.g && a.b == b.b;
@@ -248,6 +281,7 @@ public static class Host
         if (image != null && image.sprite != null) sb.Append(" sprite=").Append(image.sprite.name);
         else if (image != null && !Same(image.color, Color.white)) sb.Append(" color=").Append(ColorName(image.color));
         if (go.GetComponent<IPointerClickHandler>() != null) sb.Append(" [click]");
+        if (go.GetComponent<UIHints>() != null) sb.Append(" over=").Append(CellUnder(go));
         return sb.ToString();
     }
 }

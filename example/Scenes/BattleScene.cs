@@ -31,7 +31,9 @@ static class BattleScene
         GameStart();
         var props = Props();
         var ink = B.Add<UITrashInk>(B.Go("UITrashInk"));
-        B.Set(ink, "m_inkAnim", B.DAnim(ink.gameObject, "Ink", 3f, "Ink_Blot"));
+        var blot = B.DAnim(ink.gameObject, "Ink", 3f, "Ink_Blot");
+        B.Add<Image>(blot.gameObject).sprite = B.Sprite("ink_blot");
+        B.Set(ink, "m_inkAnim", blot);
         var top = B.Add<UITop>(B.Go("UITop"));
         B.Set(top, "m_topMoveAnim", B.DAnim(top.gameObject, "MoveAnim", 0.3f, "Top_Move"));
         var bottom = B.Add<UIBottom>(B.Go("UIBottom"));
@@ -170,6 +172,7 @@ static class BattleScene
         var list = new List<UITrash>();
         var types = new[] { GarbageType.ORGANIC, GarbageType.HAZARDOUS, GarbageType.RECOVERABLE, GarbageType.RESIDUAL };
         var names = new[] { "Kitchen", "Hazardous", "Recyclable", "Residual" };
+        var icons = new[] { "trash_organic", "trash_hazardous", "trash_recoverable", "trash_residual" };
         for (int i = 0; i < 4; i++)
         {
             var bin = B.Go(names[i], mgr.m_trashGrid);
@@ -177,6 +180,7 @@ static class BattleScene
             var trash = Templates.Trash(bin);
             trash.GarbageType = types[i];
             B.Get<DaldanexText>(trash, "m_typeName").Text = names[i];
+            B.Get<DaldanexImage>(trash, "m_trashIcon").m_image.sprite = B.Sprite(icons[i]);
             B.Get<DaldanexImage>(trash, "m_questionMaskImage").gameObject.SetActive(false);
             trash.m_questionMask.gameObject.SetActive(false);
             list.Add(trash);

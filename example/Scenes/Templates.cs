@@ -82,7 +82,9 @@ static class Templates
     public static UIHints Hints()
     {
         var hints = B.Template<UIHints>("UIHints");
-        B.Set(hints, "m_hints", B.DAnim(hints.gameObject, "Hint", 1f, "Hint_Blink"));
+        var blink = B.DAnim(hints.gameObject, "Hint", 1f, "Hint_Blink");
+        B.Add<Image>(blink.gameObject).sprite = B.Sprite("hint");
+        B.Set(hints, "m_hints", blink);
         return hints;
     }
 
@@ -104,15 +106,20 @@ static class Templates
         trash.m_questionMask = B.DImage(go, "QuestionMask");
         B.Set(trash, "m_questionMaskImage", B.DImage(go, "QuestionMark"));
         // Lighting lasts the lit-bin window; the own animation holds the appear, click and light clips.
-        B.Set(trash, "m_lightingAnim", B.DAnim(go, "Lighting", 6f, "Trash_Lighting"));
+        var lighting = B.DAnim(go, "Lighting", 6f, "Trash_Lighting");
+        B.Add<Image>(lighting.gameObject).sprite = B.Sprite("bin_light");
+        B.Set(trash, "m_lightingAnim", lighting);
         B.Set(trash, "m_selfAnim", B.DAnim(go, "SelfAnim", 0.3f, "Frame_Trash_Appear", "Frame_Click", "Frame_Trash_Light_1"));
         B.Set(trash, "m_winAnim", B.DAnim(go, "WinAnim", 1f, "Trash_Win"));
         return trash;
     }
 
+    /// <summary>A bin on the conveyor: it comes with its type unknown ("?").</summary>
     public static UITrash MovingTrash()
     {
-        return Trash(Engine.Template("UITrash"));
+        var trash = Trash(Engine.Template("UITrash"));
+        trash.m_questionMask.gameObject.SetActive(false);
+        return trash;
     }
 
     /// <summary>One entry of the level list: button, lock, name, three stars, unlock animation.</summary>

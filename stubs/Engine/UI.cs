@@ -80,7 +80,18 @@ namespace UnityEngine.UI
 
     public class InputField : Selectable { public string text { get; set; } = ""; }
 
-    public class GridLayoutGroup : UIBehaviour { public int constraintCount { get; set; } = 2; }
+    /// <summary>Places its children in rows of constraintCount, cellSize apart, each frame as the engine's layout does.</summary>
+    public class GridLayoutGroup : UIBehaviour
+    {
+        public int constraintCount { get; set; } = 2;
+        public Vector2 cellSize = new Vector2(100, 100);
+
+        void Update()
+        {
+            for (int i = 0; i < transform.childCount; i++)
+                transform.GetChild(i).localPosition = new Vector3(i % constraintCount * cellSize.x, -(i / constraintCount) * cellSize.y, 0);
+        }
+    }
 }
 
 namespace UnityEngine.Playables
