@@ -190,7 +190,7 @@ static class BattleScene
     }
 
     /// <summary>The conveyor: two belts and the begin, middle and end points (x -300, 0, 300); a bin
-    /// comes every 4 s.</summary>
+    /// comes every 3 s.</summary>
     static UITrashMoveManager Conveyor(UIMapGrid grid)
     {
         var mgr = B.Add<UITrashMoveManager>(B.Go("UITrashMoveManager"));
@@ -211,7 +211,7 @@ static class BattleScene
         mgr.m_beginPos.localPosition = new Vector3(-300, 0, 0);
         mgr.m_endPos.localPosition = new Vector3(300, 0, 0);
         mgr.m_mapGrid = grid;
-        mgr.m_creatMoveTrashTime = 4f;
+        mgr.m_creatMoveTrashTime = 3f;
         mgr.m_trashPrefab = Templates.MovingTrash();
         B.Set(mgr, "m_moveToEndPos", new AnimationCurve());
         return mgr;
