@@ -13,12 +13,6 @@ namespace GameFlowTests
         readonly string m_name = "ZzTest" + Guid.NewGuid().ToString("N").Substring(0, 8);
         string MapFile => Path.Combine(Application.dataPath, "Resources", "Levels", m_name + ".bytes");
 
-        public override void Dispose()
-        {
-            if (File.Exists(MapFile)) File.Delete(MapFile);
-            base.Dispose();
-        }
-
         const string Ed = "SetMapData/";
         static string Lives(string cell) => Text(Ed + "m_map/" + cell + "/m_btn/m_tx");
         static string Counters() => string.Join(" ", new[] { "m_visibelCellNumtx", "m_life1Numtx", "m_life2Numtx", "m_life3Numtx", "m_estimateNumtx" }.Select(n => Text(Ed + n)));
@@ -31,6 +25,12 @@ namespace GameFlowTests
 
         [Fact] // job 22
         public void Editor_GridWithBorder_ClicksSetLives_CountersFollow_SaveLoadClearSaveExisting_TheGamePlaysIt()
+        {
+            try { EditSaveLoadAndPlay(); }
+            finally { File.Delete(MapFile); GameTables.LoadAll(); }
+        }
+
+        void EditSaveLoadAndPlay()
         {
             Create(2, 3); // inner cells 6-8 and 11-13 of a 4 x 5 grid
             Assert.Equal("6", Text(Ed + "m_allCellNumtx"));
@@ -79,9 +79,12 @@ namespace GameFlowTests
         {
             Create(1, 3);
             Do("click " + Ed + "m_setAllVisibel", "wait 0.1", "type " + Ed + "m_inputFieldNewFileName " + m_name);
-            string o = Do("click " + Ed + "m_saveMapBtn");
-            Assert.Contains("生成的地图不是偶数，无法生成", o);
-            Assert.False(File.Exists(MapFile));
+            try
+            {
+                Assert.Contains("生成的地图不是偶数，无法生成", Do("click " + Ed + "m_saveMapBtn"));
+                Assert.False(File.Exists(MapFile));
+            }
+            finally { File.Delete(MapFile); }
         }
     }
 }

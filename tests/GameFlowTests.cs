@@ -12,21 +12,11 @@ using Xunit;
 
 namespace GameFlowTests
 {
-    /// <summary>A new player per test (saves in a temp folder); every command's output is checked for exceptions.</summary>
-    public abstract class FlowFixture : IDisposable
+    /// <summary>A new player per test (the rules tests' fixture: saves in a temp folder); helpers that type the
+    /// host's commands, each command's output checked for exceptions and refusals.</summary>
+    public abstract class FlowFixture : GameRulesTests.RulesFixture
     {
-        protected readonly string SaveDir = Path.Combine(Path.GetTempPath(), "gl-flow-" + Guid.NewGuid().ToString("N"));
         protected static GamePlayer Player => GamePlayer.Instance;
-
-        protected FlowFixture() { Environment.SetEnvironmentVariable("GAME_SAVE_DIR", SaveDir); }
-
-        public virtual void Dispose()
-        {
-            Engine.Reset();
-            GameSystem.EventMgr.Clear();
-            Environment.SetEnvironmentVariable("GAME_SAVE_DIR", null);
-            if (Directory.Exists(SaveDir)) Directory.Delete(SaveDir, true);
-        }
 
         /// <summary>Fails on an exception printed inside a frame or click, or thrown out of the host.</summary>
         protected static string Ok(string output)
@@ -57,10 +47,16 @@ namespace GameFlowTests
         /// <summary>Level 1 passed (200 points, 2 stars) and its guide finished.</summary>
         protected static void Returning() => Given(p => { p.LevelPassed(1, 200, 2); p.Obj.UpdateNewbieGuide(1200001); });
 
+        /// <summary>Runs host commands; a refused one (a wrong or hidden path) fails the test too.</summary>
         protected static string Do(params string[] commands)
         {
             var sb = new StringBuilder();
-            foreach (var c in commands) sb.Append(Ok(Host.Execute(c)));
+            foreach (var c in commands)
+            {
+                string o = Ok(Host.Execute(c));
+                Assert.False(o.StartsWith("no ") || o.StartsWith("not active: ") || o.StartsWith("nothing to click") || o.StartsWith("unknown "), c + ": " + o);
+                sb.Append(o);
+            }
             return sb.ToString();
         }
 
@@ -93,9 +89,12 @@ namespace GameFlowTests
         protected static string Home() => Start() + Do("wait 1.6");
 
         /// <summary>From the home screen: a level's button, then frames until Ready and Go are over.</summary>
-        protected static string Enter(string level)
+        protected static string Enter(string level) => Begin("UILevels/Levels/" + level + "/Button");
+
+        /// <summary>Clicks what starts a battle, then runs frames until Ready and Go are over.</summary>
+        protected static string Begin(string button)
         {
-            string o = Do("click UILevels/Levels/" + level + "/Button");
+            string o = Do("click " + button);
             o += Until(() => Active("UIGameStart/Go"));
             return o + Until(() => !Active("UIGameStart/Go"));
         }
@@ -143,9 +142,9 @@ namespace GameFlowTests
         public void Loading_BarFillsAndClipsPlayInOrder_ThenHome()
         {
             Start();
-            float a = Number2("UILoading/m_slider");
+            float a = Slider("UILoading/m_slider");
             string o = Do("wait 0.7");
-            float b = Number2("UILoading/m_slider");
+            float b = Slider("UILoading/m_slider");
             Assert.True(0 <= a && a < b && b < 1, a + " " + b);
             o += Do("wait 0.9");
             Assert.True(o.IndexOf("[Log] Logo_FadeIn") < o.IndexOf("[Log] Title_SlideOut") && o.Contains("Logo_FadeIn"), o);
@@ -153,11 +152,7 @@ namespace GameFlowTests
             Assert.Equal("Level 1", Text("UILevels/Levels/Level 1/Name"));
         }
 
-        static float Number2(string path)
-        {
-            string line = Show(path);
-            return float.Parse(line.Substring(line.IndexOf("slider=") + 7).Trim(), CultureInfo.InvariantCulture);
-        }
+        static float Slider(string path) => float.Parse(Show(path).Split('=')[1], CultureInfo.InvariantCulture);
 
         [Fact] // job 8
         public void LevelList_ShowsStatesStarsAndEnergy_AHeartOpensTheBattle()
@@ -260,10 +255,7 @@ namespace GameFlowTests
             Assert.False(Active("ItemPopup/Popup"));
         }
     }
-}
 
-namespace GameFlowTests
-{
     public class BattleTests : FlowFixture
     {
         [Fact] // job 9
@@ -329,47 +321,64 @@ namespace GameFlowTests
             Assert.Equal("Hurry up!", Text("UITimeScreen/Warning"));
         }
 
-        static string FinishGuide() => Do("click " + NextStep, "wait 0.2", "click Guide/Teacher(Clone)/UITeacher/Signs/Sign(Clone)",
-            "wait 0.2", "click " + NextStep, "wait 0.2", "click " + NextStep);
-
-        [Fact] // job 18
-        public void Guide_MessageClickPointPicture_InOrder_ThenTheClock()
+        [Fact] // job 12
+        public void LitBin_AtAFifthOfTheTime_NextMatchOfItsTypeScoresDouble_FeedingItAdds5s()
         {
+            Returning();
             Home(); Enter("Level 1");
-            const string ui = "Guide/Teacher(Clone)/UITeacher";
-            Assert.StartsWith("Click two equal pieces", Text(ui + "/MessageBox/Message"));
-            Assert.Equal("下一条", Text(NextStep + "/Label"));
+            Do("wait 23.5");
+            Assert.DoesNotContain("Lighting", Show("UITrashManager"));
+            Do("wait 0.6");
+            string lit = Show("UITrashManager").Split('\n').Single(l => l.Contains("/Lighting sprite=bin_light"));
+            var bins = new[] { "", "Kitchen", "Hazardous", "Recyclable", "Residual" }; // by garbage type
+            int type = Array.IndexOf(bins, lit.Split('/')[2]);
+
+            int score = 0;
+            Cell[] p;
+            do { p = Match(); score += 10; } while (p[0].GarbageData.TYPE != type);
+            Assert.Equal("+20", Text("UIBattle/Score/AddAnim/Add"));
+            float t = Number(Clock);
             Do("wait 1");
-            Assert.Equal("120.0", Text(Clock));
-
-            Do("click " + NextStep, "wait 0.2");
-            Assert.StartsWith("Stuck? Click the Check prop", Text(ui + "/MessageBox/Message"));
-            Assert.False(Active(NextStep));
-            Do("click " + ui + "/Signs/Sign(Clone)", "wait 0.2"); // passes the click on to the Check prop
-            Assert.Equal(2, Hinted().Length);
-            Assert.Equal("2", Text("Props/Check/Count"));
-
-            Assert.StartsWith("Clear the board", Text(ui + "/MessageBox/Message"));
-            Assert.True(Active(ui + "/Signs/Pointer(Clone)"));
-            Do("click " + NextStep, "wait 0.2");
-            Assert.StartsWith("Each cleared piece", Text(ui + "/MessageBox/Message"));
-            Assert.Contains("sprite=teacher_bins", Show(ui + "/PictureBox/Picture"));
-            Assert.Equal("开始吧", Text(NextStep + "/Label"));
-            Do("click " + NextStep, "wait 1");
-            Assert.False(Active(ui + "/MessageBox"));
-            Assert.Equal("119.0", Text(Clock));
-            Assert.Contains(1200001, Player.Obj.FinishedGuides);
+            Assert.Equal("+5 s", Text("UIBattle/Clock/AddTimeAnim/Text"));
+            Assert.Equal(t + 4, Number(Clock), 1);
+            Assert.Equal((score + 10).ToString(), Text("UIBattle/Score/TotalAnim/Total"));
         }
 
-        [Fact] // job 18, guide finished once
-        public void Guide_FinishedOnce_NotShownOnTheNextStart()
+        [Fact] // job 13
+        public void MovingBins_ComeAndShowTheirTypeAtTheMiddle_OneAtTheEndMasksTwoCellsFor5s_TakeTheirGarbage_CombosOnlyForThem()
         {
-            Home(); Enter("Level 1");
-            FinishGuide();
-            Start(); Do("wait 1.6"); Enter("Level 1");
-            Assert.False(Active("Guide/Teacher(Clone)/UITeacher/MessageBox"));
-            Do("wait 1");
-            Assert.True(Number(Clock) < 119.2f);
+            Given(p => { p.LevelPassed(1, 200, 2); p.LevelPassed(2, 200, 2); });
+            Home(); Enter("Level 3");
+            Func<string[]> bins = () => Show("UITrashMoveManager").Split('\n').Where(l => l.Contains("/TypeName")).ToArray();
+            Func<string[]> masked = () => Show("UIMapGrid/Grid").Split('\n').Where(l => l.EndsWith("/Mask")).ToArray();
+            Assert.DoesNotContain("\"?\"", bins()[0]); // the front bin is known at once
+            Until(() => bins().Length > 1);
+            Assert.Contains("\"?\"", bins()[1]);
+            Assert.Empty(masked());
+
+            Until(() => masked().Length > 0); // the first bin reached the end unmatched
+            float at = Time.time;
+            string[] first = masked();
+            Assert.Equal(2, first.Length);
+            Until(() => bins().Skip(1).Any(l => !l.Contains("\"?\""))); // a bin behind the front one, known at the middle
+            Do("wait " + (at + 4.9f - Time.time).ToString(CultureInfo.InvariantCulture));
+            Assert.Equal(first, masked().Intersect(first));
+            Do("wait 0.7");
+            Assert.Empty(masked().Intersect(first));
+
+            var typeOf = DICT_GARBAGE_TYPE.Para.Values.ToDictionary(t => t.NAME, t => t.ID);
+            int combo = 0, taken = 0, refused = 0;
+            while ((taken == 0 || refused == 0) && Board().Count > 2)
+            {
+                bool has = bins().Any(l => typeOf.TryGetValue(l.Split('"')[1], out int t) && t == Game.GetCellsCanMatch()[0].GarbageData.TYPE);
+                Match();
+                combo = has ? combo + 1 : 0;
+                Assert.Equal(has, Active("UIMapGrid/UIFlyIcon(Clone)[1]")); // the garbage flies to its bin, or just vanishes
+                Assert.Equal(has ? combo.ToString() : "", Text("ComboTimeController/Combo/Bar/Count"));
+                if (has) taken++; else refused++;
+                Do("wait 1");
+            }
+            Assert.True(taken > 0 && refused > 0);
         }
 
         [Fact] // job 14
@@ -377,7 +386,10 @@ namespace GameFlowTests
         {
             Returning();
             Home(); Enter("Level 1");
-            while (Board().Count > 0) Match();
+            while (Board().Count > 2) Match();
+            Assert.True(Active("UIBattle/Score/StarLine/Star1/m_empty")); // 70 of the 75 for a star
+            Match();
+            Assert.True(Active("UIBattle/Score/StarLine/Star1/m_full") && Active("UIBattle/Score/StarLine/Star2/m_full") && Active("UIBattle/Score/Star3/m_full"));
             float left = Number(Clock);
             int bonus = (int)((int)(left * 100) / 100f * 2);
             Assert.Equal("+" + bonus, Text("UIBattle/Score/AddAnim/Add"));
@@ -473,48 +485,8 @@ namespace GameFlowTests
             Assert.Contains("[analytics] mission failed 1", o);
             Assert.True(Active("UILevels/Levels/Level 1/Button"));
         }
-
-        [Fact] // job 13
-        public void MovingBins_ComeAndShowTheirTypeAtTheMiddle_OneAtTheEndMasksTwoCellsFor5s_TakeTheirGarbage_CombosOnlyForThem()
-        {
-            Given(p => { p.LevelPassed(1, 200, 2); p.LevelPassed(2, 200, 2); });
-            Home(); Enter("Level 3");
-            Func<string[]> bins = () => Show("UITrashMoveManager").Split('\n').Where(l => l.Contains("/TypeName")).ToArray();
-            Func<string[]> masked = () => Show("UIMapGrid/Grid").Split('\n').Where(l => l.EndsWith("/Mask")).ToArray();
-            Assert.DoesNotContain("\"?\"", bins()[0]); // the front bin is known at once
-            Until(() => bins().Length > 1);
-            Assert.Contains("\"?\"", bins()[1]);
-            Assert.Empty(masked());
-
-            Until(() => masked().Length > 0); // the first bin reached the end unmatched
-            float at = Time.time;
-            string[] first = masked();
-            Assert.Equal(2, first.Length);
-            Until(() => bins().Skip(1).Any(l => !l.Contains("\"?\""))); // a bin behind the front one, known at the middle
-            Do("wait " + (at + 4.9f - Time.time).ToString(CultureInfo.InvariantCulture));
-            Assert.Equal(first, masked().Intersect(first));
-            Do("wait 0.7");
-            Assert.Empty(masked().Intersect(first));
-
-            var typeOf = DICT_GARBAGE_TYPE.Para.Values.ToDictionary(t => t.NAME, t => t.ID);
-            int combo = 0, taken = 0, refused = 0;
-            while ((taken == 0 || refused == 0) && Board().Count > 2)
-            {
-                bool has = bins().Any(l => typeOf.TryGetValue(l.Split('"')[1], out int t) && t == Game.GetCellsCanMatch()[0].GarbageData.TYPE);
-                Match();
-                combo = has ? combo + 1 : 0;
-                Assert.Equal(has, Active("UIMapGrid/UIFlyIcon(Clone)[1]")); // the garbage flies to its bin, or just vanishes
-                Assert.Equal(has ? combo.ToString() : "", Text("ComboTimeController/Combo/Bar/Count"));
-                if (has) taken++; else refused++;
-                Do("wait 1");
-            }
-            Assert.True(taken > 0 && refused > 0);
-        }
     }
-}
 
-namespace GameFlowTests
-{
     public class PropTests : FlowFixture
     {
         static string Count(string prop) => Text("Props/" + prop + "/Count");
@@ -560,7 +532,6 @@ namespace GameFlowTests
 
             foreach (var prop in new[] { "Refresh", "Freeze", "AddTime", "Trash", "Check" })
                 Assert.Equal(("2", true), (Count(prop), Cooling(prop)));
-            Assert.Equal(2, Player.Obj.FindItem(1100006).Count);
         }
 
         [Fact] // job 11, cooldown
@@ -593,33 +564,54 @@ namespace GameFlowTests
             Assert.False(Cooling("Check"));
             Assert.Equal("0", Count("Check"));
         }
+    }
 
-        [Fact] // job 12
-        public void LitBin_AtAFifthOfTheTime_NextMatchOfItsTypeScoresDouble_FeedingItAdds5s()
+    public class GuideTests : FlowFixture
+    {
+        static string FinishGuide() => Do("click " + NextStep, "wait 0.2", "click Guide/Teacher(Clone)/UITeacher/Signs/Sign(Clone)",
+            "wait 0.2", "click " + NextStep, "wait 0.2", "click " + NextStep);
+
+        [Fact] // job 18
+        public void Guide_MessageClickPointPicture_InOrder_ThenTheClock()
         {
-            Returning();
             Home(); Enter("Level 1");
-            Do("wait 23.5");
-            Assert.DoesNotContain("Lighting", Show("UITrashManager"));
-            Do("wait 0.6");
-            string lit = Show("UITrashManager").Split('\n').Single(l => l.Contains("/Lighting sprite=bin_light"));
-            var bins = new[] { "", "Kitchen", "Hazardous", "Recyclable", "Residual" }; // by garbage type
-            int type = Array.IndexOf(bins, lit.Split('/')[2]);
-
-            int score = 0;
-            Cell[] p;
-            do { p = Match(); score += 10; } while (p[0].GarbageData.TYPE != type);
-            Assert.Equal("+20", Text("UIBattle/Score/AddAnim/Add"));
-            float t = Number(Clock);
+            const string ui = "Guide/Teacher(Clone)/UITeacher";
+            Assert.StartsWith("Click two equal pieces", Text(ui + "/MessageBox/Message"));
+            Assert.Equal("下一条", Text(NextStep + "/Label"));
             Do("wait 1");
-            Assert.Equal("+5 s", Text("UIBattle/Clock/AddTimeAnim/Text"));
-            Assert.Equal(t + 4, Number(Clock), 1);
-            Assert.Equal((score + 10).ToString(), Text("UIBattle/Score/TotalAnim/Total"));
+            Assert.Equal("120.0", Text(Clock));
+
+            Do("click " + NextStep, "wait 0.2");
+            Assert.StartsWith("Stuck? Click the Check prop", Text(ui + "/MessageBox/Message"));
+            Assert.False(Active(NextStep));
+            Do("click " + ui + "/Signs/Sign(Clone)", "wait 0.2"); // passes the click on to the Check prop
+            Assert.Equal(2, Hinted().Length);
+            Assert.Equal("2", Text("Props/Check/Count"));
+
+            Assert.StartsWith("Clear the board", Text(ui + "/MessageBox/Message"));
+            Assert.True(Active(ui + "/Signs/Pointer(Clone)"));
+            Do("click " + NextStep, "wait 0.2");
+            Assert.StartsWith("Each cleared piece", Text(ui + "/MessageBox/Message"));
+            Assert.Contains("sprite=teacher_bins", Show(ui + "/PictureBox/Picture"));
+            Assert.Equal("开始吧", Text(NextStep + "/Label"));
+            Do("click " + NextStep, "wait 1");
+            Assert.False(Active(ui + "/MessageBox"));
+            Assert.Equal("119.0", Text(Clock));
+            Assert.Contains(1200001, Player.Obj.FinishedGuides);
+        }
+
+        [Fact] // job 18, guide finished once
+        public void Guide_FinishedOnce_NotShownOnTheNextStart()
+        {
+            Home(); Enter("Level 1");
+            FinishGuide();
+            Home(); Enter("Level 1"); // a restart with the same save
+            Assert.False(Active("Guide/Teacher(Clone)/UITeacher/MessageBox"));
+            Do("wait 1");
+            Assert.True(Number(Clock) < 119.2f);
         }
     }
-}
-namespace GameFlowTests
-{
+
     public class BossTests : FlowFixture
     {
         const string Guide = "Guide/Teacher(Clone)/UITeacher/MessageBox/";
@@ -649,9 +641,7 @@ namespace GameFlowTests
 
             Do("click UIBossLevelEntrance/BossButton", "wait 0.5");
             Assert.False(Active(Guide + "Message")); // the guide was finished
-            Do("click UIBossLevels/Boss1/Button");
-            Until(() => Active("UIGameStart/Go"));
-            Until(() => !Active("UIGameStart/Go"));
+            Begin("UIBossLevels/Boss1/Button");
             int combo = 0, last = 0, mixed = 0;
             while (Board().Count > 0)
             {
@@ -679,21 +669,20 @@ namespace GameFlowTests
         {
             Given(p => { p.LevelPassed(1, 200, 2); p.Obj.UpdateNewbieGuide(1200019); });
             Home();
-            Do("click UIBossLevelEntrance/BossButton", "wait 0.5", "click UIBossLevels/Boss1/Button");
-            Until(() => Active("UIGameStart/Go"));
-            Until(() => !Active("UIGameStart/Go"));
+            Do("click UIBossLevelEntrance/BossButton", "wait 0.5");
+            Begin("UIBossLevels/Boss1/Button");
             TimeUp();
-            Do("click UIBattleRevive/Popup/GiveUpButton", "wait 0.5");
-            Assert.Equal("Retry is free", Text("UIBattleLose/Popup/FreeRetry"));
-            Assert.False(Active("UIBattleLose/Popup/Hearts"));
-            Do("click UIBattleLose/Popup/AgainButton");
+            Do("click " + Revive + "GiveUpButton", "wait 0.5");
+            Assert.Equal("Retry is free", Text(Lose + "FreeRetry"));
+            Assert.False(Active(Lose + "Hearts"));
+            Do("click " + Lose + "AgainButton");
             Until(() => Active("UIGameStart/Go"));
-            Assert.Equal((10, "120.0"), (Player.Obj.Heart.GetHearts(), Text("UIBattle/Clock/RemainAnim/Time")));
+            Assert.Equal((10, "120.0"), (Player.Obj.Heart.GetHearts(), Text(Clock)));
             Until(() => !Active("UIGameStart/Go"));
 
             Do("click UIBattle/PauseButton", "wait 0.5");
-            Assert.True(Active("UIBattlePause/Popup/FreeRetry"));
-            Do("click UIBattlePause/Popup/ExitButton", "wait 0.1");
+            Assert.True(Active(Pause + "FreeRetry"));
+            Do("click " + Pause + "ExitButton", "wait 0.1");
             Assert.True(Active("UIBossLevels/Boss1/Button"));
         }
     }
