@@ -1,8 +1,8 @@
 /*
- * Event ids. GameSystem.EventMgr knows one number per event, so names that are one event share a
- * value (shared/design/event-joins.md, rows 1-24 as 101-123, props 181-185, moving bins 191-192;
- * the lucky draw's 44 and 50 are the bare numbers the draw files use) and every other name has a
- * value of its own (201 on).
+ * Event ids. GameSystem.EventMgr knows one number per event, so the names that different files raise
+ * and hear for one event share a value (101-123, props 181-185, moving bins 191-192; the lucky
+ * draw's 44 and 50 are the bare numbers the draw files use) and every other name has a value of its
+ * own (201 on).
  */
 
 public enum EEventType

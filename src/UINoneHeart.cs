@@ -70,6 +70,7 @@ public class UINoneHeart : UIBase
         // negative.
         int addNum = 10 - Singleton<GamePlayer>.Instance.Obj.Heart.GetHearts();
         Singleton<GamePlayer>.Instance.Obj.Heart.AddHeart(addNum, false);
+        Singleton<GameSaver>.Instance.Save();
         // Fires FillHeart after the hearts change so listeners read the new count.
         GameSystem.EventMgr.TriggerEvent(new GameEvent(GameEventType.FillHeart));;
     }

@@ -1,4 +1,4 @@
-// Job 22 of shared/design/jobs.md: the map editor through the example host (type, click, rclick, show),
+// The map editor through the example host (type, click, rclick, show),
 // and the game playing a map it saved. Saved maps get a unique name and are deleted afterwards.
 using System;
 using System.IO;

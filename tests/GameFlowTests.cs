@@ -1,5 +1,6 @@
-// Jobs 7 to 20 of shared/design/jobs.md through the example host: its scene builders and the project's
-// classes as they are joined, driven by the host's commands (wait, click, show, item) as a user types them.
+// The game's flows (loading to the item popup) through the example host: its scene builders and the
+// project's classes as they are joined, driven by the host's commands (wait, click, show, item) as a
+// user types them.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -192,6 +193,7 @@ namespace GameFlowTests
             Assert.False(Active("UINoneHeart/Popup"));
             Assert.Equal(10, Player.Obj.Heart.GetHearts());
             Assert.Equal("10", Text("UILevels/Hearts/Count/Value"));
+            Assert.Contains("\"Hearts\": 10", File.ReadAllText(Path.Combine(SaveDir, "player.json")));
         }
 
         [Fact] // job 8, locked level

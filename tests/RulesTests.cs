@@ -1,6 +1,6 @@
-// The board rules (jobs 1 to 6 of shared/design/jobs.md) through the first commit's classes, built
-// as LinkGameController builds them: a level row from the tables and its shipped map, or a small
-// hand-made map where the geometry must be exact.
+// The board rules (link paths; classic, boss, clearance, sliding and repeat boards) through the
+// first commit's classes, built as LinkGameController builds them: a level row from the tables and
+// its shipped map, or a small hand-made map where the geometry must be exact.
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -33,7 +33,7 @@ static class MapEditorScene
     {
         var cell = B.Template<EditCell>("EditCell");
         var btn = B.Make<Editbtn>(cell.gameObject, "m_btn");
-        B.Add<Image>(btn.gameObject).color = Color.yellow;
+        B.Add<Image>(btn.gameObject);
         btn.m_ec = cell;
         btn.leftClick = new UnityEvent();
         btn.rightClick = new UnityEvent();
