@@ -1,6 +1,6 @@
 /*
- * Slides the strip right by a stored step each frame while running, and wraps it back two widths
- * once it passes its own width.
+ * Slides the strip right at a stored speed, scaled by each frame's delta time, while running, and
+ * wraps it back two widths once it passes its own width.
  */
 using UnityEngine;
 
@@ -18,7 +18,7 @@ public class ConveyorBelt : MonoBehaviour
     {
         if (m_isRun)
         {
-            transform.Translate(m_speed);
+            transform.Translate(m_speed * Time.deltaTime);
             if (transform.localPosition.x > m_width)
             {
                 // For example, with a width of 200 and x at 203, x becomes -197.
@@ -29,8 +29,7 @@ public class ConveyorBelt : MonoBehaviour
 
     public void SetSpeed(float speed)
     {
-        // The step uses this frame's delta time once and is reused unchanged every frame.
-        m_speed = Vector2.right * speed * Time.deltaTime;
+        m_speed = Vector2.right * speed;
     }
 
     public void Show()

@@ -135,8 +135,9 @@ public class LinkGameBase
             garbageList[i].Remove(randomGarbage);
             garbage.Add(randomGarbage);
         }
+        garbageList.RemoveAll(list => list.Count == 0);
         //剩下的随机挑选补足给定的垃圾种类
-        for (int i = garbage.Count; i < m_LEVELS_DATA.GarbageCount; i++)
+        for (int i = garbage.Count; i < m_LEVELS_DATA.GarbageCount && garbageList.Count > 0; i++)
         {
             List<GARBAGE_DATA> garbageL = Singleton<Formula>.Instance.RandomItemInList(garbageList);
             GARBAGE_DATA randomGarbage = Singleton<Formula>.Instance.RandomItemInList(garbageL);

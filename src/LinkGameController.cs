@@ -468,11 +468,15 @@ public class LinkGameController : MonoBehaviour
 
     void AddTimeBounce()
     {
-        // Reads the normal-level selection even on boss levels, so a boss win compares against a
-        // normal level's record.
         int levelID = Singleton<GamePlayer>.Instance.Obj.Levels.SelectLevel;
         var levelRecord = Singleton<GamePlayer>.Instance.Obj.Levels.FindLevelRecord(levelID);
-        if (levelRecord != null)
+        if (m_levelData.GameType == LinkGameType.Boss)
+        {
+            int bossLevelID = Singleton<GamePlayer>.Instance.Obj.BossLevels.SelectBossLevel;
+            var bossRecord = Singleton<GamePlayer>.Instance.Obj.BossLevels.FindBossLevelRecord(bossLevelID);
+            m_winData.m_historyScore = bossRecord != null ? bossRecord.BestScore : m_linkGame.Score;
+        }
+        else if (levelRecord != null)
         {
             m_winData.m_historyScore = levelRecord.BestScore;
         }
@@ -662,7 +666,8 @@ public class LinkGameController : MonoBehaviour
     void GarbageMoveToTrash(UICell firstCell, UICell secondCell)
     {
         // This is cleared before each animation starts; it is set straight away when a moving bin
-        // refuses the pair, because no animation will then report that it finished.
+        // refuses the pair or the level's ink type sends the garbage to no bin, because no animation
+        // will then report that it finished.
         m_lastGarbageDestroyed = false;
         if (m_levelData.InkType == InkType.GarbageType)
         {
@@ -679,6 +684,10 @@ public class LinkGameController : MonoBehaviour
             {
                 m_lastGarbageDestroyed = true;
             }
+        }
+        else
+        {
+            m_lastGarbageDestroyed = true;
         }
     }
 

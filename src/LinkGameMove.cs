@@ -237,8 +237,7 @@ public class LinkGameMove : LinkGameBase
 
     private void NomalCellMoveDiminishingDown(Cell StartMoveCell)
     {
-        // The loop stops at Row > 0, so row 0 is never scanned as a source.
-        for (int Row = StartMoveCell.Row - 1; Row > 0; Row--)
+        for (int Row = StartMoveCell.Row - 1; Row >= 0; Row--)
         {
             Cell tempCell = m_map.FindCell(Row, StartMoveCell.Col);
 
@@ -280,7 +279,7 @@ public class LinkGameMove : LinkGameBase
     {
         // A mirror of the Up case with decreasing rows. With the pair at rows 5 and 3, a tile at
         // row 2 lands on row 4.
-        for (int Row = furthestCell.Row - 1; Row > 0; Row--)
+        for (int Row = furthestCell.Row - 1; Row >= 0; Row--)
         {
             Cell tempCell = m_map.FindCell(Row, furthestCell.Col);
 
@@ -487,8 +486,7 @@ public class LinkGameMove : LinkGameBase
 
     private void NormalCellMoveRight(Cell StartMoveCell)
     {
-        // Column 0 is never scanned as a source because the loop stops at Col > 0.
-        for (int Col = StartMoveCell.Col - 1; Col > 0; Col--)
+        for (int Col = StartMoveCell.Col - 1; Col >= 0; Col--)
         {
             Cell tempCell = m_map.FindCell(StartMoveCell.Row, Col);
 
@@ -528,7 +526,7 @@ public class LinkGameMove : LinkGameBase
     /// </summary>
     private void FurthestCellMoveDiminishingRight(Cell nearestCell, Cell furthestCell)
     {
-        for (int Col = furthestCell.Col - 1; Col > 0; Col--)
+        for (int Col = furthestCell.Col - 1; Col >= 0; Col--)
         {
             Cell tempCell = m_map.FindCell(furthestCell.Row, Col);
 

@@ -96,13 +96,13 @@ public class LinkGameRepeat : LinkGameBase
                 }
                 else
                 {
-                    // This fallback pairs the remaining 3-life tiles two by two and relies on an
-                    // even number being left.
+                    // This fallback pairs the remaining 3-life tiles two by two; an odd last one
+                    // gets an entry of its own.
                     for (int u = j; u < m_LifeThreeCell.Count; u = u + 2)
                     {
                         int garbageIndex1 = m_random.Next(0, m_garbages.Count);
                         m_LifeThreeCell[u].FillGarbageData(m_garbages[garbageIndex1]);
-                        m_LifeThreeCell[u + 1].FillGarbageData(m_garbages[garbageIndex1]);
+                        m_LifeThreeCell[Math.Min(u + 1, m_LifeThreeCell.Count - 1)].FillGarbageData(m_garbages[garbageIndex1]);
                     }
                     break;
                 }
@@ -127,8 +127,8 @@ public class LinkGameRepeat : LinkGameBase
                 else
                 {
                     // Likewise, two-life tiles without enough one-life partners are paired with
-                    // each other.
-                    if(m_LifeTwoCell.Count - j - 1 == 0)
+                    // each other; an odd last one gets the current entry.
+                    if((m_LifeTwoCell.Count - j) % 2 == 0)
                     {
                         for(int m=j;m<m_LifeTwoCell.Count;m+=2)
                         {

@@ -167,11 +167,13 @@ public class SetMapData : MonoBehaviour
         m_column += 2;
         //设置每行有几列
         m_map.constraintCount = m_column;
+        m_newMapData = new MapData { Row = m_row, Column = m_column };
 
         for (int i = 0; i < m_row; i++)
         {
             for (int j = 0; j < m_column; j++)
             {
+                m_newMapData.Cells.Add(new CellData { Row = i, Col = j });
                 EditCell cellObj = Instantiate(m_editCellObj, m_map.transform);
                 cellObj.gameObject.name = "Cell" + (i * m_column + j);
                 cellObj.m_index = i * m_column + j;
@@ -406,7 +408,7 @@ public class SetMapData : MonoBehaviour
     }
 
     /// <summary>
-    /// Depends on m_newMapData, so it only has data to act on after a successful load.
+    /// Depends on m_newMapData, so it only has data to act on after a create or a successful load.
     /// </summary>
     private void ClearMap()
     {
@@ -422,8 +424,8 @@ public class SetMapData : MonoBehaviour
     }
 
     /// <summary>
-    /// Writes the edited cells back into the loaded MapData by list index and saves under the
-    /// existing-file name. Cell list and Cells must share length and order.
+    /// Writes the edited cells back into the created or loaded MapData by list index and saves
+    /// under the existing-file name. Cell list and Cells must share length and order.
     /// </summary>
     private void SaveExistMap()
     {
@@ -634,7 +636,7 @@ public class SetMapData : MonoBehaviour
                     {
                         int ranNum = m_random.Next(0, m_garbages.Count);
                         m_LifeThreeCell[j].FillGarbageData(m_garbages[ranNum]);
-                        m_LifeThreeCell[j + 1].FillGarbageData(m_garbages[ranNum]);
+                        m_LifeThreeCell[Math.Min(j + 1, m_LifeThreeCell.Count - 1)].FillGarbageData(m_garbages[ranNum]);
                     }
                     break;
                 }
@@ -660,7 +662,7 @@ public class SetMapData : MonoBehaviour
                 {
                     // Leftover two-life cells are paired with each other; when the leftover count
                     // is odd, the last cell gets the current entry.
-                    if (m_LifeTwoCell.Count - i - 1 == 0)
+                    if ((m_LifeTwoCell.Count - i) % 2 == 0)
                     {
                         for (int j = i; j < m_LifeTwoCell.Count; j = j + 2)
                         {

@@ -75,6 +75,7 @@ public class UIBattle : UIBase
             m_uiScore.SetStarsIsVisible(false);
             return;
         }
+        m_uiscoreHighest.gameObject.SetActive(true);
         m_uiScore.SetScores(targetScore, scoreLine);
         m_uiScore.SetStarsIsVisible(true);
     }

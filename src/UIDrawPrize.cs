@@ -255,9 +255,8 @@ public class UIDrawPrize : UIBase
 
     private int GetNextIndex()
     {
-        // Wraps round by the prize count, which matches the slot count only when the table has at
-        // least as many entries as there are slots.
-        return (m_selectIndex + 1) % m_rewardsList.Count;
+        // Wraps round by the slot count, the same count the steps to the prize are worked out with.
+        return (m_selectIndex + 1) % m_awardItems.Count;
     }
 
     private void ShowAward(int index)

@@ -93,7 +93,7 @@ public class UIHeart : MonoBehaviour
         if (!this.m_recoverTimeData.gameObject.activeInHierarchy)
             return;
         if (this.m_remainHearts < 10)
-            this.m_recoverTimeData.Text = string.Format("{0}:{1}", (object)(((int)this.m_remainRecoverTime + 1) / 60), (object)(((int)this.m_remainRecoverTime + 1) % 60));
+            this.m_recoverTimeData.Text = string.Format("{0}:{1:00}", (object)(((int)this.m_remainRecoverTime + 1) / 60), (object)(((int)this.m_remainRecoverTime + 1) % 60));
         else
             this.m_recoverTimeData.Text = "FULL";
     }
@@ -105,6 +105,8 @@ public class UIHeart : MonoBehaviour
 
     public void Show()
     {
+        this.m_heartTx.SetActive(true);
+        this.m_recoverTimeTx.SetActive(true);
         this.UpdateHeart();
         this.SetRecoverTimeText();
     }

@@ -125,9 +125,9 @@ public class UIRollingNumber : MonoBehaviour
 	/// </summary>
 	private void StopLastRolling()
 	{
+		StopCoroutine("RollingNumber");
 		if(m_curNumber != m_targetNumber)
 		{
-			StopCoroutine("RollingNumber");
 			m_curNumber = m_targetNumber;
 		}
 		SetText(m_curNumber);

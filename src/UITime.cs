@@ -28,10 +28,7 @@ public class UITime : MonoBehaviour {
     [SerializeField] AudioClip m_TimeUP;
 
     AudioSource m_clockAudio;
-    /// <summary>
-    /// Starts true, so PlayTimeLess does nothing until StopTimeLess has run once.
-    /// </summary>
-    bool m_clockPlaying = true;
+    bool m_clockPlaying;
     Vector3 m_originalPos;
     #region Built-in
 

@@ -25,9 +25,8 @@ public class UITrashInk : MonoBehaviour {
     /// </summary>
     private void AddEventsListener()
     {
-        // Both GameStart and PlayerQuit call OnGamePause, which hides and pauses a showing blot;
-        // OnGameStart is not registered.
-        GameSystem.EventMgr.AddListener(GameEventType.GameStart, OnGamePause);
+        // GameStart resumes a showing blot; PlayerQuit hides and pauses it.
+        GameSystem.EventMgr.AddListener(GameEventType.GameStart, OnGameStart);
         GameSystem.EventMgr.AddListener(GameEventType.PlayerQuit, OnGamePause);
         GameSystem.EventMgr.AddListener(GameEventType.UseProp_Trash, OnShowInk);
     }
@@ -47,7 +46,7 @@ public class UITrashInk : MonoBehaviour {
     /// </summary>
     private void DetachEventsListener()
     {
-        GameSystem.EventMgr.DetachListener(GameEventType.GameStart, OnGamePause);
+        GameSystem.EventMgr.DetachListener(GameEventType.GameStart, OnGameStart);
         GameSystem.EventMgr.DetachListener(GameEventType.PlayerQuit, OnGamePause);
         GameSystem.EventMgr.DetachListener(GameEventType.UseProp_Trash, OnShowInk);
     }

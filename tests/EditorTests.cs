@@ -74,6 +74,33 @@ namespace GameFlowTests
             Until(() => Active("UIBattleWin/Popup"));
         }
 
+        [Fact] // job 22, a new grid with no map loaded
+        public void Editor_NewGrid_ClearsAndSavesExisting_ALoneMultiLifeCellSaves()
+        {
+            Create(1, 3); // inner cells 6-8 of a 3 x 5 grid
+            try
+            {
+                Do("click " + Ed + "m_map/Cell6/m_btn", "click " + Ed + "m_clearMapBtn", "wait 0.1");
+                Assert.Equal("0 0 0 0 0", Counters());
+                Do("click " + Ed + "m_map/Cell6/m_btn", "click " + Ed + "m_map/Cell7/m_btn",
+                    "type " + Ed + "m_inputFieldExistFileName " + m_name, "click " + Ed + "m_saveExistMapBtn");
+                MapData saved = DataLoaderCommon.Load<MapData>("Levels/", m_name);
+                Assert.Equal(new[] { (1, 1), (1, 2) }, saved.Cells.Where(c => c.CellState == CellState.VISIBLE).Select(c => (c.Row, c.Col)));
+
+                Do("click " + Ed + "m_clearMapBtn", "click " + Ed + "m_map/Cell6/m_btn", "click " + Ed + "m_map/Cell6/m_btn",
+                    "type " + Ed + "m_inputFieldNewFileName " + m_name);
+                foreach (int lives in new[] { 2, 3 })
+                {
+                    File.Delete(MapFile);
+                    if (lives == 3) Do("click " + Ed + "m_map/Cell6/m_btn");
+                    Do("click " + Ed + "m_saveMapBtn");
+                    saved = DataLoaderCommon.Load<MapData>("Levels/", m_name);
+                    Assert.Equal(new[] { lives }, saved.Cells.Where(c => c.CellState == CellState.VISIBLE).Select(c => c.LifeNum));
+                }
+            }
+            finally { File.Delete(MapFile); }
+        }
+
         [Fact] // job 22, an odd map refused
         public void Editor_OddOneLifeCount_NotSaved()
         {

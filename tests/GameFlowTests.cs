@@ -232,6 +232,19 @@ namespace GameFlowTests
             Assert.False(Active("AwardPopupWinning/Popup"));
         }
 
+        [Fact] // job 19, fewer prizes than slots
+        public void LuckyDraw_FewerPrizesThanSlots_LightStopsOnThePrize()
+        {
+            Start();
+            DICT_LUCKY_DRAW.Para.Remove(7); // a table of six prizes for the eight slots
+            DICT_LUCKY_DRAW.Para.Remove(8);
+            Do("wait 1.6", "click ShowLuckyDraw/DrawButton", "wait 0.5", "click UIDrawPrize/Popup/StartButton");
+            Until(() => Active("AwardPopupWinning/Popup/CloseButton"));
+            string icon = Show("AwardPopupWinning/Popup/Icon").Split('=')[1].Trim();
+            string slot = Show("UIDrawPrize/Popup").Split('\n').Single(l => l.EndsWith("/Light")).Replace("/Light", "");
+            Assert.Contains("sprite=" + icon, Show(slot + "/Icon"));
+        }
+
         [Fact] // job 19, no draws left
         public void LuckyDraw_NoneLeft_NoRedDot_StartOnlySaysSo()
         {
@@ -321,6 +334,16 @@ namespace GameFlowTests
             Do("wait 1");
             Assert.True(Number(Clock) < 10);
             Assert.Equal("Hurry up!", Text("UITimeScreen/Warning"));
+        }
+
+        [Fact] // job 10, a level that starts under 10 s
+        public void ClockWarnsFromTheStart_WhenTheLevelGivesUnder10s()
+        {
+            Returning();
+            Start();
+            DICT_LEVELS.Para[1].TIME = 8;
+            Do("wait 1.6");
+            Assert.Contains("[audio] long m_TimeUP", Enter("Level 1") + Do("wait 0.2"));
         }
 
         [Fact] // job 12
@@ -415,6 +438,18 @@ namespace GameFlowTests
             Until(() => Active("UIGameStart/Ready"));
             Assert.False(Active(win + "ReturnAnim"));
             Assert.Equal("2", Text("UIBattle/Level/Number"));
+        }
+
+        [Fact] // job 14, a level whose ink type is neither kind of bin
+        public void Win_LevelWithoutBins_StillOpensTheWinPopup()
+        {
+            Returning();
+            Start();
+            DICT_LEVELS.Para[1].INK_TYPE = (InkType)0;
+            Do("wait 1.6");
+            Enter("Level 1");
+            while (Board().Count > 0) Match();
+            Until(() => Active("UIBattleWin/Popup/ReturnAnim/ReturnButton"));
         }
 
         [Fact] // job 15
@@ -643,6 +678,8 @@ namespace GameFlowTests
 
             Do("click UIBossLevelEntrance/BossButton", "wait 0.5");
             Assert.False(Active(Guide + "Message")); // the guide was finished
+            WinData? win = null;
+            GameSystem.EventMgr.AddListener((int)EEventType.LevelComplete, e => { win = (WinData)e.GetParam1(); return false; });
             Begin("UIBossLevels/Boss1/Button");
             int combo = 0, last = 0, mixed = 0;
             while (Board().Count > 0)
@@ -660,6 +697,7 @@ namespace GameFlowTests
             Until(() => Active("UIBattleWin/Popup/ReturnAnim/ReturnButton"));
             Assert.False(Active("UIBattleWin/Popup/Star1") || Active("UIBattleWin/Popup/NextAnim"));
             Assert.Equal(LevelState.COMPLETE, Player.Obj.BossLevels.FindBossLevelRecord(1).LevelState);
+            Assert.Equal(0, win.Value.m_historyScore); // the boss level's best before this win, not level 1's
             Do("click UIBattleWin/Popup/ReturnAnim/ReturnButton", "wait 0.5");
             Assert.True(Active("UIBossLevels/Boss1/Open/Passed"));
             Do("click UIBossLevels/BackButton", "wait 0.1");

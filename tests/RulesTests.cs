@@ -179,6 +179,18 @@ namespace GameRulesTests
         }
 
         [Fact]
+        public void Classic_LevelAskingForMoreKindsThanThereAre_TakesEachEligibleItem()
+        {
+            int[] eligible = { 1000001, 1000004, 1000007, 1000010 }; // one of each type
+            foreach (int id in DICT_GARBAGE.Para.Keys.Except(eligible).ToList()) DICT_GARBAGE.Para.Remove(id);
+            var d = LevelOf(LinkGameType.Classic);
+            d.GarbageCount = 5;
+            var g = new LinkGameClassic(d, Shipped(d));
+            Assert.Equal(16, g.m_map.ExistCells.Count);
+            Assert.Subset(eligible.ToHashSet(), g.m_map.ExistCells.Select(c => c.GarbageData.ID).ToHashSet());
+        }
+
+        [Fact]
         public void Resort_ReshufflesToALinkablePair_AndDropsTheSelection()
         {
             var g = Make("..../.ab./.ba./....", (d, m) => new LinkGameClassic(d, m));
@@ -265,6 +277,14 @@ namespace GameRulesTests
         [InlineData(LinkGameType.Interdict, "..../.bc./.bc./.aa./....", 3, 1, 3, 2, "..../..../.bc./.bc./....")]
         [InlineData(LinkGameType.Horizon, "...../.abb./.acc./.....", 1, 1, 2, 1, "...../.bb../.cc../.....")]
         [InlineData(LinkGameType.Raiders, "...../.bba./.cca./.....", 1, 3, 2, 3, "...../..bb./..cc./.....")]
+        // A block beyond the far cell: the tiles between it and the pair still close both gaps.
+        [InlineData(LinkGameType.Vertical, "..../.a../.b../.a../.b../.#../....", 1, 1, 3, 1, "..../.b../.b../..../..../.#../....")]
+        [InlineData(LinkGameType.Horizon, "......./.abab#./.......", 1, 1, 1, 3, "......./.bb..#./.......")]
+        // Tiles on the top row and the left column slide too.
+        [InlineData(LinkGameType.Interdict, ".b.b/.a../..../.a../....", 1, 1, 3, 1, "...b/..../.b../..../....")]
+        [InlineData(LinkGameType.Interdict, ".b..b/.a.a./.....", 1, 1, 1, 3, "....b/.b.../.....")]
+        [InlineData(LinkGameType.Raiders, "...../ba.a./...../b....", 1, 1, 1, 3, "...../..b../...../b....")]
+        [InlineData(LinkGameType.Raiders, "b../ba./.../.a.", 1, 1, 3, 1, "b../.b./.../...")]
         public void Move_TilesSlideTowardTheGap(LinkGameType type, string before, int r1, int c1, int r2, int c2, string after)
         {
             var g = Make(before, (d, m) => new LinkGameMove(d, m, d.GameType), LevelOf(type));
@@ -303,6 +323,27 @@ namespace GameRulesTests
             Assert.Equal("....../..a.../..a.a./....../......", Show(g));
             Assert.Empty(splits);
             Assert.Equal(new[] { 2, 1 }, new[] { At(g, 2, 2).m_cellData.LifeNum, At(g, 2, 4).m_cellData.LifeNum });
+        }
+
+        [Fact]
+        public void Repeat_MultiLifeTilesWithoutOneLifePartners_StillGetGarbage_PairsShareIt()
+        {
+            var d = LevelOf(LinkGameType.Repeat);
+            // The tiles of row 1 take these lives in turn; each board keeps a linkable pair.
+            LinkGameRepeat Build(params int[] lives)
+            {
+                string edge = new string('.', lives.Length + 2);
+                MapData map = Grid(edge + "/." + new string('a', lives.Length) + "./" + edge);
+                for (int i = 0; i < lives.Length; i++) map.FindCellData(1, i + 1).LifeNum = lives[i];
+                return new LinkGameRepeat(d, map);
+            }
+            Assert.NotNull(At(Build(3, 1, 1), 1, 1).GarbageData); // a lone three-life tile
+            Assert.NotNull(At(Build(2, 3, 3), 1, 1).GarbageData); // a lone two-life tile
+            for (int i = 0; i < 5; i++) // two two-life tiles: drawn at random, one try in six could match by chance
+            {
+                var g = Build(3, 3, 2, 2);
+                Assert.Equal(At(g, 1, 3).GarbageData.ID, At(g, 1, 4).GarbageData.ID);
+            }
         }
 
         [Fact]
