@@ -179,13 +179,17 @@ namespace GameRulesTests
         }
 
         [Fact]
-        public void Classic_LevelAskingForMoreKindsThanThereAre_TakesEachEligibleItem()
+        public void Classic_PoolHoldsTheLevelsGarbageCount_OrEveryEligibleItemWhenThereAreFewer()
         {
+            var d = LevelOf(LinkGameType.Classic);
+            // Nine pairs: an item goes into at most two pairs before every item of the pool has come up once.
+            var g = new LinkGameClassic(d, Grid("......../.aaaaaa./.aaaaaa./.aaaaaa./........"));
+            Assert.Equal(d.GarbageCount, g.m_map.ExistCells.Select(c => c.GarbageData.ID).Distinct().Count());
+
             int[] eligible = { 1000001, 1000004, 1000007, 1000010 }; // one of each type
             foreach (int id in DICT_GARBAGE.Para.Keys.Except(eligible).ToList()) DICT_GARBAGE.Para.Remove(id);
-            var d = LevelOf(LinkGameType.Classic);
             d.GarbageCount = 5;
-            var g = new LinkGameClassic(d, Shipped(d));
+            g = new LinkGameClassic(d, Shipped(d));
             Assert.Equal(16, g.m_map.ExistCells.Count);
             Assert.Subset(eligible.ToHashSet(), g.m_map.ExistCells.Select(c => c.GarbageData.ID).ToHashSet());
         }
