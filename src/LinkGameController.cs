@@ -666,8 +666,8 @@ public class LinkGameController : MonoBehaviour
     void GarbageMoveToTrash(UICell firstCell, UICell secondCell)
     {
         // This is cleared before each animation starts; it is set straight away when a moving bin
-        // refuses the pair or the level's ink type sends the garbage to no bin, because no animation
-        // will then report that it finished.
+        // refuses the pair or the level's ink type sends the garbage to no bin, because no
+        // animation will then report that it finished.
         m_lastGarbageDestroyed = false;
         if (m_levelData.InkType == InkType.GarbageType)
         {
