@@ -66,7 +66,7 @@ public class AnimPlay : MonoBehaviour
             m_curPlayData = m_amimPlayData[m_index];
             m_curPlayData.m_animation.clip = m_curPlayData.m_clip;
             //正播
-            if (m_curPlayData.m_direction == AmimPlayDirection.Forward)
+            if (m_curPlayData.m_direction == Edirection.Forward)
             {
                 m_curPlayData.m_animation[m_curPlayData.m_clip.name].time = 0;
                 m_curPlayData.m_animation[m_curPlayData.m_clip.name].speed = 1;

@@ -1,6 +1,6 @@
 /// <summary>
 /// Grid cell that wraps its CellData (row, column, state) and the GARBAGE_DATA it holds. IsVisible
-/// is true for the VISIBLE state and IsBlock for TO_BE_SETUP; the setters change state only when
+/// is true for the VISIBLE state and IsBlock for BLOCK; the setters change state only when
 /// CellData is present and log an error otherwise. CopyFromCell builds a fresh CellData, so later
 /// state changes do not touch the source, while it shares the same GARBAGE_DATA.
 /// </summary>
@@ -61,7 +61,7 @@ public class Cell
 	{
 		get
 		{
-			return m_cellData.CellState == CellState.TO_BE_SETUP;
+			return m_cellData.CellState == CellState.BLOCK;
 		}
 	}
 

@@ -1,30 +1,28 @@
-global using AmimPlayDirection = Edirection;
-
 /// <summary>
 /// Garbage categories; the values are GARBAGE_DATA.TYPE and the keys of the garbage-type table.
 /// </summary>
 public enum GarbageType
 {
-    None = 0, NonType = 0,
-    ORGANIC = 1, Kitchen = 1, Garbage_wet = 1,
-    HAZARDOUS = 2, Hazardous = 2, Garbage_harmful = 2,
-    RECOVERABLE = 3, Recoverable = 3, Garbage_recycle = 3,
-    RESIDUAL = 4, Others = 4, Garbage_dry = 4
+    None = 0,
+    ORGANIC = 1,
+    HAZARDOUS = 2,
+    RECOVERABLE = 3,
+    RESIDUAL = 4
 }
 
 /// <summary>State of a map cell; the map files store the numbers.</summary>
 public enum CellState
 {
-    INVISIBLE = 0, Disable = 0,
-    VISIBLE = 1, Visible = 1,
-    TO_BE_SETUP = 2, Block = 2
+    INVISIBLE = 0,
+    VISIBLE = 1,
+    BLOCK = 2
 }
 
 public enum LevelState
 {
-    LOCK = 0, lock_state = 0,
-    UNLOCK = 1, unlock_state = 1,
-    COMPLETE = 2, complete_state = 2
+    LOCK = 0,
+    UNLOCK = 1,
+    COMPLETE = 2
 }
 
 /// <summary>
@@ -35,10 +33,10 @@ public enum LinkGameType
     normal = 0,
     Classic = 1,
     Clearance = 2,
-    Horizon = 3, m_Left = 3,
-    Vertical = 4, m_Up = 4,
-    Interdict = 5, m_Down = 5,
-    Raiders = 6, m_Right = 6,
+    Horizon = 3,
+    Vertical = 4,
+    Interdict = 5,
+    Raiders = 6,
     Repeat = 7,
     Boss = 8,
     bubble = 9

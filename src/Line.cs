@@ -252,7 +252,7 @@ public class Line
 	/// </summary>
 	private bool IsEmpty(Cell cell)
 	{
-		// Only INVISIBLE counts as empty; VISIBLE and TO_BE_SETUP cells block a path.
+		// Only INVISIBLE counts as empty; VISIBLE and BLOCK cells block a path.
 		if(cell.m_cellData.CellState == CellState.INVISIBLE)
 		{
 			return true;

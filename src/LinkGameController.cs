@@ -234,7 +234,7 @@ public class LinkGameController : MonoBehaviour
 
     bool OnEventClearInkType(IEvent evt)
     {
-        OnSelectNeedRemoveGarbageType(GarbageType.NonType);
+        OnSelectNeedRemoveGarbageType(GarbageType.None);
         return false;
     }
 

@@ -66,22 +66,22 @@ public class LinkGameMove : LinkGameBase
         {
             // Same column gives a one-dimensional slide along the column; different columns slide
             // each column independently.
-            case LinkGameType.m_Up:
+            case LinkGameType.Vertical:
                 NearestCellMoveUp(cellA, cellB);
                 FurthestCellMoveUp(cellA, cellB);
                 NormalMoveUp(cellA, cellB);
                 break;
-            case LinkGameType.m_Down:
+            case LinkGameType.Interdict:
                 NearestCellMoveDown(cellA, cellB);
                 FurthestCellMoveDown(cellA, cellB);
                 NormalMoveDown(cellA, cellB);
                 break;
-            case LinkGameType.m_Left:
+            case LinkGameType.Horizon:
                 NearestCellMoveLeft(cellA, cellB);
                 FurthestCellMoveLeft(cellA, cellB);
                 NormalMoveLeft(cellA, cellB);
                 break;
-            case LinkGameType.m_Right:
+            case LinkGameType.Raiders:
                 NearestCellMoveRight(cellA, cellB);
                 FurthestCellMoveRight(cellA, cellB);
                 NormalMoveRight(cellA, cellB);

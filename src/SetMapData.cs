@@ -230,16 +230,16 @@ public class SetMapData : MonoBehaviour
                 {
                     if (m_cellList[i * m_column + j].m_isHadThing)
                     {
-                        cellData.CellState = CellState.Visible;
+                        cellData.CellState = CellState.VISIBLE;
                     }
                     else
                     {
-                        cellData.CellState = CellState.Disable;
+                        cellData.CellState = CellState.INVISIBLE;
                     }
                 }
                 else
                 {
-                    cellData.CellState = CellState.Block;
+                    cellData.CellState = CellState.BLOCK;
                 }
                 newMapData.Cells.Add(cellData);
             }
@@ -263,7 +263,7 @@ public class SetMapData : MonoBehaviour
         {
             for (int i = 0; i < newMapData.Cells.Count; i++)
             {
-                if (newMapData.Cells[i].CellState == CellState.Visible)
+                if (newMapData.Cells[i].CellState == CellState.VISIBLE)
                 {
                     m_num++;
                 }
@@ -385,9 +385,9 @@ public class SetMapData : MonoBehaviour
                 {
                     cellObj.m_btn.gameObject.SetActive(false);
                 }
-                if (m_newMapData.Cells[i * m_column + j].CellState != CellState.Block)
+                if (m_newMapData.Cells[i * m_column + j].CellState != CellState.BLOCK)
                 {
-                    if (m_newMapData.Cells[i * m_column + j].CellState == CellState.Visible)
+                    if (m_newMapData.Cells[i * m_column + j].CellState == CellState.VISIBLE)
                     {
                         cellObj.m_isHadThing = true;
                         cellObj.m_LifeNum = m_newMapData.Cells[i * m_column + j].LifeNum;
@@ -416,7 +416,7 @@ public class SetMapData : MonoBehaviour
         {
             for (int j = 0; j < m_newMapData.Column; j++)
             {
-                m_newMapData.Cells[i * m_newMapData.Column + j].CellState = CellState.Disable;
+                m_newMapData.Cells[i * m_newMapData.Column + j].CellState = CellState.INVISIBLE;
                 m_newMapData.Cells[i * m_newMapData.Column + j].LifeNum = 0;
                 m_cellList[i * m_newMapData.Column + j].Init();
             }
@@ -440,25 +440,25 @@ public class SetMapData : MonoBehaviour
                     // A cell marked as holding a thing but with life 0 is stored as Disable.
                     if (m_cellList[i].m_LifeNum != 0)
                     {
-                        m_newMapData.Cells[i].CellState = CellState.Visible;
+                        m_newMapData.Cells[i].CellState = CellState.VISIBLE;
                         m_newMapData.Cells[i].LifeNum = m_cellList[i].m_LifeNum;
                     }
                     else
                     {
-                        m_newMapData.Cells[i].CellState = CellState.Disable;
+                        m_newMapData.Cells[i].CellState = CellState.INVISIBLE;
                         m_newMapData.Cells[i].LifeNum = 0;
                     }
                 }
                 else
                 {
-                    m_newMapData.Cells[i].CellState = CellState.Disable;
+                    m_newMapData.Cells[i].CellState = CellState.INVISIBLE;
                     m_newMapData.Cells[i].LifeNum = 0;
                 }
 
             }
             else
             {
-                m_newMapData.Cells[i].CellState = CellState.Block;
+                m_newMapData.Cells[i].CellState = CellState.BLOCK;
                 // Blocked cells are stored with life -1, not 0.
                 m_newMapData.Cells[i].LifeNum = -1;
             }
@@ -477,7 +477,7 @@ public class SetMapData : MonoBehaviour
             //计算可消除的格子数量
             for (int i = 0; i < m_newMapData.Cells.Count; i++)
             {
-                if (m_newMapData.Cells[i].CellState == CellState.Visible)
+                if (m_newMapData.Cells[i].CellState == CellState.VISIBLE)
                 {
                     m_num++;
                 }

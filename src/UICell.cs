@@ -566,19 +566,19 @@ public class UICell:MonoBehaviour
         // Types outside these four leave the current sprite unchanged.
         switch (garbageType)
         {
-            case GarbageType.Kitchen:
+            case GarbageType.ORGANIC:
                 m_background.m_image.sprite = m_yellowSprite;
                 break;
 
-            case GarbageType.Recoverable:
+            case GarbageType.RECOVERABLE:
                 m_background.m_image.sprite = m_blueSprite;
                 break;
 
-            case GarbageType.Others:
+            case GarbageType.RESIDUAL:
                 m_background.m_image.sprite = m_greenSprite;
                 break;
 
-            case GarbageType.Hazardous:
+            case GarbageType.HAZARDOUS:
                 m_background.m_image.sprite = m_redSprite;
                 break;
         }

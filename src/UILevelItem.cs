@@ -40,7 +40,7 @@ public class UILevelItem : MonoBehaviour
 
     private void OnClicked_EnterGame()
     {
-        if (m_levelState == LevelState.lock_state)
+        if (m_levelState == LevelState.LOCK)
             return;
 
         // Needs one heart to enter. Entering fires hearts_full, which UILevels uses to spend the
@@ -123,7 +123,7 @@ public class UILevelItem : MonoBehaviour
         {
             if (LevelData.REQUIRE == 0)
             {
-                m_levelState = LevelState.unlock_state;
+                m_levelState = LevelState.UNLOCK;
             }
             else
             {
@@ -131,17 +131,17 @@ public class UILevelItem : MonoBehaviour
 
                 if (preLevel == null)
                 {
-                    m_levelState = LevelState.lock_state;
+                    m_levelState = LevelState.LOCK;
                 }
                 else
                 {
-                    if (preLevel.LevelState == LevelState.complete_state)
+                    if (preLevel.LevelState == LevelState.COMPLETE)
                     {
-                        m_levelState = LevelState.unlock_state;
+                        m_levelState = LevelState.UNLOCK;
                     }
                     else
                     {
-                        m_levelState = LevelState.lock_state;
+                        m_levelState = LevelState.LOCK;
                     }
 
                 }
@@ -155,13 +155,13 @@ public class UILevelItem : MonoBehaviour
     {
         switch (state)
         {
-            case LevelState.lock_state:
+            case LevelState.LOCK:
                 LevelLock();
                 break;
-            case LevelState.unlock_state:
+            case LevelState.UNLOCK:
                 LevelUnlock();
                 break;
-            case LevelState.complete_state:
+            case LevelState.COMPLETE:
                 LevelComplete();
                 break;
             default:

@@ -34,17 +34,17 @@ public class UITypeCombo : UICombo
     {
         switch (type)
         {
-            case GarbageType.Garbage_harmful:
+            case GarbageType.HAZARDOUS:
                 // A type not listed leaves the previous text in place.
                 this.m_comboType.text = "有害垃圾";
                 break;
-            case GarbageType.Garbage_recycle:
+            case GarbageType.RECOVERABLE:
                 this.m_comboType.text = "可回收垃圾";
                 break;
-            case GarbageType.Garbage_wet:
+            case GarbageType.ORGANIC:
                 this.m_comboType.text = "湿垃圾";
                 break;
-            case GarbageType.Garbage_dry:
+            case GarbageType.RESIDUAL:
                 this.m_comboType.text = "干垃圾";
                 break;
         }

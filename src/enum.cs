@@ -1,7 +1,6 @@
 public enum Edirection
 {
-    Foward,
-    Forward = Foward,
+    Forward,
     Back
 }
 

@@ -49,7 +49,7 @@ namespace GameRulesTests
                 {
                     char ch = r[i][j];
                     map.Cells.Add(new CellData { Row = i, Col = j, LifeNum = ch == '.' ? 0 : ch == '#' ? -1 : 1,
-                        CellState = ch == '.' ? CellState.INVISIBLE : ch == '#' ? CellState.TO_BE_SETUP : CellState.VISIBLE });
+                        CellState = ch == '.' ? CellState.INVISIBLE : ch == '#' ? CellState.BLOCK : CellState.VISIBLE });
                 }
             return map;
         }
@@ -106,8 +106,8 @@ namespace GameRulesTests
             Assert.Equal(new[] { P(3, 1), P(3, 3), P(1, 3) }, Path(P(3, 1), P(1, 3)));
             Assert.Equal(new[] { P(1, 1), P(2, 1), P(2, 3), P(1, 3) }, Path(P(1, 1), P(1, 3)));
             // Blocks above and below the middle block leave only paths of three turns.
-            P(0, 2).m_cellData.CellState = CellState.TO_BE_SETUP;
-            P(2, 2).m_cellData.CellState = CellState.TO_BE_SETUP;
+            P(0, 2).m_cellData.CellState = CellState.BLOCK;
+            P(2, 2).m_cellData.CellState = CellState.BLOCK;
             Assert.Null(Path(P(1, 1), P(1, 3)));
         }
 

@@ -18,7 +18,7 @@ static class LoadingScene
         var title = B.Animation(B.Go("Title", play.gameObject), "Title_SlideOut", 0.5f);
         play.m_amimPlayData = new List<AmimPlayData>
         {
-            new AmimPlayData { m_animation = logo, m_clip = logo.clip, m_direction = Edirection.Foward },
+            new AmimPlayData { m_animation = logo, m_clip = logo.clip, m_direction = Edirection.Forward },
             new AmimPlayData { m_animation = title, m_clip = title.clip, m_direction = Edirection.Back },
         };
     }
