@@ -100,8 +100,7 @@ public class ComboTimeController : MonoBehaviour
 	}
 
 	/// <summary>
-	/// With bin types the window is 3 seconds, otherwise 5; UpdateCombo repeats these numbers, so
-	/// change both places together.
+	/// With bin types the window is COMBO_TOTAL_TIME, otherwise COMBO_NO_TYPE_TOTAL_TIME.
 	/// </summary>
 	public void SetComboType(bool isComboWithGarbageType)
 	{
@@ -109,12 +108,12 @@ public class ComboTimeController : MonoBehaviour
 		if(m_isComboWithType)
 		{
 			m_uiCombo = m_uiComboWithType;
-			m_uiCombo.SetComboTime(3);
+			m_uiCombo.SetComboTime(LinkGameConst.COMBO_TOTAL_TIME);
 		}
 		else
 		{
 			m_uiCombo = m_uiComboNoType;
-			m_uiCombo.SetComboTime(5);
+			m_uiCombo.SetComboTime(LinkGameConst.COMBO_NO_TYPE_TOTAL_TIME);
 		}
 	}
 
@@ -128,12 +127,12 @@ public class ComboTimeController : MonoBehaviour
 		{
 			if(m_isComboWithType)
 			{
-				m_timeRemain = 3;
+				m_timeRemain = LinkGameConst.COMBO_TOTAL_TIME;
 				m_uiComboWithType.UpdateCombo(combo, garbageType);
 			}
 			else
 			{
-				m_timeRemain = 5;
+				m_timeRemain = LinkGameConst.COMBO_NO_TYPE_TOTAL_TIME;
 				m_uiComboNoType.UpdateCombo(combo);
 			}
 		}

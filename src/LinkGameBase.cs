@@ -179,10 +179,10 @@ public class LinkGameBase
     }
 
     /// <summary>
-    /// Clearing m_lastGarbageType to 0 means the next match in the boss rules starts a fresh combo
-    /// unless its type is also 0.
+    /// Clearing m_lastGarbageType to None means the next match in the boss rules starts a fresh
+    /// combo unless its type is also None.
     /// </summary>
-    public void ResetCombo() { m_lastGarbageType = 0; m_combo = 0; }
+    public void ResetCombo() { m_lastGarbageType = GarbageType.None; m_combo = 0; }
 
     /// <summary> 重新排列格子，在没有可连接的格子时调用 </summary>
     public void Resort()
@@ -711,17 +711,17 @@ public class LinkGameBase
 
     private void UpdateMatchScore(GarbageType garbageType)
     {
-        // A plain match is worth 10; with a combo the Formula combo score replaces it.
-        int score = 10;
+        // A plain match is worth UNIT_REMOVE_SCORE; with a combo the Formula combo score replaces it.
+        int score = LinkGameConst.UNIT_REMOVE_SCORE;
         if (m_combo > 0)
         {
-            score = Singleton<Formula>.Instance.ComboSocre(10, m_combo);
+            score = Singleton<Formula>.Instance.ComboSocre(LinkGameConst.UNIT_REMOVE_SCORE, m_combo);
         }
 
         //被附加的条件加分
         if (garbageType == m_needRemoveType)
         {
-            score = Singleton<Formula>.Instance.LightingTrashScore(score, 2);
+            score = Singleton<Formula>.Instance.LightingTrashScore(score, LinkGameConst.TRASH_SCORE);
             m_needRemoveType = GarbageType.None;
         }
 

@@ -486,7 +486,7 @@ public class LinkGameController : MonoBehaviour
         }
         // Truncates to two decimals; for example 12.3456 becomes 1234 / 100, which is 12.34.
         m_winData.m_remainTime = (int)(m_timeCtrl.RemainTime * 100) / 100.0f;
-        m_winData.m_addScore = Singleton<Formula>.Instance.TimeScore(m_winData.m_remainTime, 2);
+        m_winData.m_addScore = Singleton<Formula>.Instance.TimeScore(m_winData.m_remainTime, LinkGameConst.TIME_BOUNCE_SCORE);
         m_winData.m_passScore = m_linkGame.Score;
         m_linkGame.AddTimeBounce(m_winData.m_addScore);
     }

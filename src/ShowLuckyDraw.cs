@@ -32,7 +32,7 @@ public class ShowLuckyDraw : MonoBehaviour
     private void LuckyDraw()
     {
         // Only requests a draw through event 44; the button state changes when event 46 arrives.
-        GameSystem.EventMgr.TriggerEvent(new GameEvent(44));
+        GameSystem.EventMgr.TriggerEvent(new GameEvent(EventTypeConst.opendialog_drawprize));
     }
 
     private void UpdateLuckDrawState()

@@ -97,7 +97,7 @@ public class TimeController : MonoBehaviour {
     /// seconds.
     /// </summary>
     private bool HideSetNextShowInkTime(IEvent evt) {
-        m_nextShowInkTime =  m_timeRemain * 0.2f;
+        m_nextShowInkTime =  m_timeRemain * LinkGameConst.SHOW_INK_TIME_RATIO;
         Debugger.Log("[dev] 下次选择垃圾桶的剩余时间 {0}", m_nextShowInkTime);
         return false;
     }
@@ -137,10 +137,10 @@ public class TimeController : MonoBehaviour {
         return false;
     }
     public void Revive() {
-        AddTime(20f);
+        AddTime(LinkGameConst.REVIVE_ADD_TIME);
     }
     public void UseAddTime() {
-        AddTime(5f);
+        AddTime(LinkGameConst.PROP_ADD_TIME);
     }
     /// <summary>
     /// Only changes the number; it does not restart timing, which still waits for the
@@ -163,8 +163,8 @@ public class TimeController : MonoBehaviour {
     /// and ends the level.
     /// </summary>
     public void LoseTime() {
-        m_timeRemain -= 1;
-        m_uiTime.ShowLoseTime(1);
+        m_timeRemain -= LinkGameConst.ERROR_LOSE_TIME;
+        m_uiTime.ShowLoseTime(LinkGameConst.ERROR_LOSE_TIME);
         m_uiTime.SetTimeText(m_timeRemain);
     }
 }

@@ -62,10 +62,10 @@ public class UIBattleLose : UIBase
         if (m_uiHeart.IsPlaying) {
             return;
         }
-        if (Singleton<GamePlayer>.Instance.Obj.Heart.CheckHeartEnough(1) == true) {
+        if (Singleton<GamePlayer>.Instance.Obj.Heart.CheckHeartEnough(LinkGameConst.NORMAL_LEVEL_SPEND_HEART)) {
             // The heart is spent at once; the replay follows in the animation callback.
-            Singleton<GamePlayer>.Instance.SpendHeart(1);
-            m_uiHeart.PlaySpendHeartAnim(1);
+            Singleton<GamePlayer>.Instance.SpendHeart(LinkGameConst.NORMAL_LEVEL_SPEND_HEART);
+            m_uiHeart.PlaySpendHeartAnim(LinkGameConst.NORMAL_LEVEL_SPEND_HEART);
         }
         else {
             GameSystem.EventMgr.TriggerEvent(new GameEvent(NamingRule.Evt_OpenHeartBuyUI));

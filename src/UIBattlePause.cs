@@ -69,8 +69,8 @@ public class UIBattlePause : UIBase
         if (m_uiHeart.IsPlaying) {
             return;
         }
-        if (Singleton<GamePlayer>.Instance.Obj.Heart.CheckHeartEnough(1) == true) {
-            Singleton<GamePlayer>.Instance.SpendHeart(1);
+        if (Singleton<GamePlayer>.Instance.Obj.Heart.CheckHeartEnough(LinkGameConst.NORMAL_LEVEL_SPEND_HEART)) {
+            Singleton<GamePlayer>.Instance.SpendHeart(LinkGameConst.NORMAL_LEVEL_SPEND_HEART);
             // The replay callback is set on each retry because this panel's heart widget has no
             // fixed callback.
             m_uiHeart.m_onSpendHeartAnimDone = () => {
@@ -78,7 +78,7 @@ public class UIBattlePause : UIBase
                 PlayAgian(_levelKey);
                 m_Popup_Pause.Hide();
             };
-            m_uiHeart.PlaySpendHeartAnim(1);
+            m_uiHeart.PlaySpendHeartAnim(LinkGameConst.NORMAL_LEVEL_SPEND_HEART);
         } else {
             GameSystem.EventMgr.TriggerEvent(new GameEvent(NamingRule.Evt_OpenHeartBuyUI));
         }

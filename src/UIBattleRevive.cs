@@ -25,9 +25,7 @@ public class UIBattleRevive : UIBase
     }
     protected override void OnShowed(IEvent evt) {
         m_popFrame.Show();
-        // This 20 matches the seconds TimeController.Revive adds; change both together.
-        string _text = string.Format("复活可增加{0}秒", 20f); 
-        m_reviveText.Text = _text; 
+        m_reviveText.Text = string.Format("复活可增加{0}秒", LinkGameConst.REVIVE_ADD_TIME);
         GameSystem.EventMgr.TriggerEvent(new GameEvent(NamingRule.Evt_UI暂停));
     }
     protected override void OnHided(IEvent evt) {

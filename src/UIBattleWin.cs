@@ -124,9 +124,9 @@ public class UIBattleWin : UIBase {
         if (m_uiHeart.IsPlaying) {
             return;
         }
-        if (Singleton<GamePlayer>.Instance.Obj.Heart.CheckHeartEnough(1) == true) {
-            Singleton<GamePlayer>.Instance.SpendHeart(1);
-            m_uiHeart.PlaySpendHeartAnim(1);
+        if (Singleton<GamePlayer>.Instance.Obj.Heart.CheckHeartEnough(LinkGameConst.NORMAL_LEVEL_SPEND_HEART)) {
+            Singleton<GamePlayer>.Instance.SpendHeart(LinkGameConst.NORMAL_LEVEL_SPEND_HEART);
+            m_uiHeart.PlaySpendHeartAnim(LinkGameConst.NORMAL_LEVEL_SPEND_HEART);
         } else {
             GameSystem.EventMgr.TriggerEvent(new GameEvent(NamingRule.Evt_OpenHeartBuyUI));
         }

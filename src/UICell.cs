@@ -590,9 +590,9 @@ public class UICell:MonoBehaviour
     public void ShowBgColor()
     {
         SetBackgroundColor((GarbageType)m_cell.GarbageData.TYPE, true);
-        // The colour shows for 3 seconds; HideBgColor then keeps it only if the cell is set to
-        // show it permanently.
-        Invoke("HideBgColor", 3);
+        // The colour shows for COLOR_HINT_TIME seconds; HideBgColor then keeps it only if the cell
+        // is set to show it permanently.
+        Invoke("HideBgColor", LinkGameConst.COLOR_HINT_TIME);
     }
 
     /// <summary>

@@ -174,7 +174,7 @@ public class UIDrawPrize : UIBase
             }
             else
             {
-                GameSystem.EventMgr.TriggerEvent(new GameEvent(50 , "抽奖次数已经用完"));
+                GameSystem.EventMgr.TriggerEvent(new GameEvent((int)EventID_UI.UI_PushMessage, "抽奖次数已经用完"));
             }
         }
     }

@@ -31,7 +31,7 @@ public class UIHeart : MonoBehaviour
     private void Awake()
     {
         GameSystem.EventMgr.AddListener((int)EEventType.hearts_change, this.FillHeart);
-        this.m_loseHeartAni.OnForwardFinished = new Action(this.OnUseHeartAnimDone);
+        this.m_loseHeartAni.OnForwardFinished = this.OnUseHeartAnimDone;
         this.m_loseHeartAni.Hide();
     }
 
@@ -42,7 +42,7 @@ public class UIHeart : MonoBehaviour
 
     private void SetHeartText(int heartCount)
     {
-        this.m_heartData.Text = string.Format("{0}", (object)heartCount);
+        this.m_heartData.Text = string.Format("{0}", heartCount);
     }
 
     private void OnUseHeartAnimDone()
@@ -68,19 +68,19 @@ public class UIHeart : MonoBehaviour
         // With no recorded spend time the countdown is not updated and keeps its old value.
         if (firstSpendTime <= 0)
             return;
-        int num = Singleton<Formula>.Instance.CurrentTimeStamp() - firstSpendTime;
+        int elapsedSeconds = Singleton<Formula>.Instance.CurrentTimeStamp() - firstSpendTime;
         // Hearts recover every 300 seconds; 70 seconds after the first spend, 230 remain.
-        this.m_remainRecoverTime = (float)(num % 300);
-        this.m_remainRecoverTime = 300f - this.m_remainRecoverTime;
+        this.m_remainRecoverTime = elapsedSeconds % ObjHeart.RECOVER_TIME;
+        this.m_remainRecoverTime = ObjHeart.RECOVER_TIME - this.m_remainRecoverTime;
     }
 
     private void Update()
     {
-        if ((double)this.m_remainRecoverTime <= 0.0)
+        if (this.m_remainRecoverTime <= 0f)
             return;
         this.m_remainRecoverTime -= Time.deltaTime;
         // At zero the count is reread, which restarts the countdown if hearts are still short.
-        if ((double)this.m_remainRecoverTime <= 0.0)
+        if (this.m_remainRecoverTime <= 0f)
         {
             this.m_remainRecoverTime = 0.0f;
             this.UpdateHeart();
@@ -92,8 +92,8 @@ public class UIHeart : MonoBehaviour
     {
         if (!this.m_recoverTimeData.gameObject.activeInHierarchy)
             return;
-        if (this.m_remainHearts < 10)
-            this.m_recoverTimeData.Text = string.Format("{0}:{1:00}", (object)(((int)this.m_remainRecoverTime + 1) / 60), (object)(((int)this.m_remainRecoverTime + 1) % 60));
+        if (this.m_remainHearts < ObjHeart.MAX)
+            this.m_recoverTimeData.Text = string.Format("{0}:{1:00}", ((int)this.m_remainRecoverTime + 1) / 60, ((int)this.m_remainRecoverTime + 1) % 60);
         else
             this.m_recoverTimeData.Text = "FULL";
     }
@@ -124,8 +124,8 @@ public class UIHeart : MonoBehaviour
             return;
         this.m_isPlayingUseHeartAnim = true;
         this.m_loseHeartAni.Show();
-        this.m_minusHeartTx.Text = string.Format("- {0}", (object)spendHeart.ToString());
-        this.m_loseHeartAni.Play(DaldanexAnimation.PlayMode.once, (string)null);
+        this.m_minusHeartTx.Text = string.Format("- {0}", spendHeart);
+        this.m_loseHeartAni.Play(DaldanexAnimation.PlayMode.once, null);
         this.UpdateHeart();
     }
 }

@@ -45,7 +45,7 @@ public class UILevelItem : MonoBehaviour
 
         // Needs one heart to enter. Entering fires hearts_full, which UILevels uses to spend the
         // heart.
-        if (Singleton<GamePlayer>.Instance.Obj.Heart.CheckHeartEnough(1))
+        if (Singleton<GamePlayer>.Instance.Obj.Heart.CheckHeartEnough(LinkGameConst.NORMAL_LEVEL_SPEND_HEART))
         {
             Singleton<GamePlayer>.Instance.EnterLevel(LevelData.ID);
             Singleton<GameSaver>.Instance.Save();

@@ -51,8 +51,8 @@ public class UILevels : UIBase
     {
         // Spends the heart first, then animates. Battle starts only when the animation callback
         // fires.
-        Singleton<GamePlayer>.Instance.SpendHeart(1);
-        m_uiHeart.PlaySpendHeartAnim(1);
+        Singleton<GamePlayer>.Instance.SpendHeart(LinkGameConst.NORMAL_LEVEL_SPEND_HEART);
+        m_uiHeart.PlaySpendHeartAnim(LinkGameConst.NORMAL_LEVEL_SPEND_HEART);
         return false;
     }
     private void OnSpendHeartAnimDone()

@@ -64,14 +64,14 @@ public class UINoneHeart : UIBase
         this.Hide();
     }
 
-    void OnFillHearts(bool bVal)
+    void OnFillHearts(bool watched)
     {
         // Tops hearts up to 10, e.g. 3 hearts gives addNum 7; at 10 or more addNum is zero or
         // negative.
-        int addNum = 10 - Singleton<GamePlayer>.Instance.Obj.Heart.GetHearts();
+        int addNum = ObjHeart.MAX - Singleton<GamePlayer>.Instance.Obj.Heart.GetHearts();
         Singleton<GamePlayer>.Instance.Obj.Heart.AddHeart(addNum, false);
         Singleton<GameSaver>.Instance.Save();
         // Fires FillHeart after the hearts change so listeners read the new count.
-        GameSystem.EventMgr.TriggerEvent(new GameEvent(GameEventType.FillHeart));;
+        GameSystem.EventMgr.TriggerEvent(new GameEvent(GameEventType.FillHeart));
     }
 }

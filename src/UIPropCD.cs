@@ -45,7 +45,7 @@ public class UIPropCD : MonoBehaviour {
 
     void Start()
     {        
-        m_remainTime = 5;
+        m_remainTime = LinkGameConst.PROP_CD;
     }
 
     void OnDestroy()
@@ -81,7 +81,7 @@ public class UIPropCD : MonoBehaviour {
         // Rounds up for display: 4.2 seconds left shows 5, 0.3 shows 1.
         m_text.Text = ((int)m_remainTime + 1).ToString();
         // Fill fraction of the 5 second cooldown, e.g. 2.5 seconds gives 0.5.
-        m_slider.m_slider.value = m_remainTime / 5f;
+        m_slider.m_slider.value = m_remainTime / LinkGameConst.PROP_CD;
     }
 
     public void Show()
@@ -89,8 +89,8 @@ public class UIPropCD : MonoBehaviour {
         this.gameObject.SetActive(true);
         m_propClicked = true;
         m_paused = false;
-        m_remainTime = 5f;
-        m_slider.m_slider.value = m_remainTime / 5f;
+        m_remainTime = LinkGameConst.PROP_CD;
+        m_slider.m_slider.value = m_remainTime / LinkGameConst.PROP_CD;
     }
 
     /// <summary>

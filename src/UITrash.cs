@@ -180,29 +180,29 @@ public class UITrash:MonoBehaviour
     public void SetTrashType(GarbageType garbageType)
     {
         this.GarbageType = garbageType;
-        GARBAGE_TYPE_DATA _tmpTableItem = null;
+        GARBAGE_TYPE_DATA typeData = null;
         if (garbageType == GarbageType.ORGANIC)
         {
-            DICT_GARBAGE_TYPE.Para.TryGetValue(1, out _tmpTableItem);
-            this.m_trashName = _tmpTableItem.NAME;
+            DICT_GARBAGE_TYPE.Para.TryGetValue((int)GarbageType.ORGANIC, out typeData);
+            this.m_trashName = typeData.NAME;
         }
         else if (garbageType == GarbageType.HAZARDOUS)
         {
-            DICT_GARBAGE_TYPE.Para.TryGetValue(2, out _tmpTableItem);
-            this.m_trashName = _tmpTableItem.NAME;
+            DICT_GARBAGE_TYPE.Para.TryGetValue((int)GarbageType.HAZARDOUS, out typeData);
+            this.m_trashName = typeData.NAME;
         }
         else if (garbageType == GarbageType.RECOVERABLE)
         {
-            DICT_GARBAGE_TYPE.Para.TryGetValue(3, out _tmpTableItem);
-            this.m_trashName = _tmpTableItem.NAME;
+            DICT_GARBAGE_TYPE.Para.TryGetValue((int)GarbageType.RECOVERABLE, out typeData);
+            this.m_trashName = typeData.NAME;
         }
         else if (garbageType == GarbageType.RESIDUAL)
         {
-            DICT_GARBAGE_TYPE.Para.TryGetValue(4, out _tmpTableItem);
-            this.m_trashName = _tmpTableItem.NAME;
+            DICT_GARBAGE_TYPE.Para.TryGetValue((int)GarbageType.RESIDUAL, out typeData);
+            this.m_trashName = typeData.NAME;
         }
 
-        m_trashIcon.CreateSprite(_tmpTableItem.TRASH_ATLAS, _tmpTableItem.TRASH_ICON);
+        m_trashIcon.CreateSprite(typeData.TRASH_ATLAS, typeData.TRASH_ICON);
         this.m_isKnow = true;
         HideQuestionImage();
     }
