@@ -13,7 +13,7 @@ public class Formula : Singleton<Formula>
     }
 
     /// <summary>A match during a combo: the base score times the combo count.</summary>
-    public int ComboSocre(int score, int combo)
+    public int ComboScore(int score, int combo)
     {
         return score * combo;
     }

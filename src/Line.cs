@@ -63,11 +63,11 @@ public class Line
 			}
 			else
 			{
-				Cell tempCell1 = OneTurningPoint(tempCell, destCell);
-				if(tempCell1 != null)
+				Cell cornerCell = OneTurningPoint(tempCell, destCell);
+				if(cornerCell != null)
 				{
 					m_linePathList.Add(tempCell);
-					m_linePathList.Add(tempCell1);
+					m_linePathList.Add(cornerCell);
 					m_linePathList.Add(destCell);
 					return m_linePathList;
 				}
@@ -85,11 +85,11 @@ public class Line
 			}
 			else
 			{
-				Cell tempCell1 = OneTurningPoint(tempCell, destCell);
-				if(tempCell1 != null)
+				Cell cornerCell = OneTurningPoint(tempCell, destCell);
+				if(cornerCell != null)
 				{
 					m_linePathList.Add(tempCell);
-					m_linePathList.Add(tempCell1);
+					m_linePathList.Add(cornerCell);
 					m_linePathList.Add(destCell);
 					return m_linePathList;
 				}
@@ -107,11 +107,11 @@ public class Line
 			}
 			else
 			{
-				Cell tempCell1 = OneTurningPoint(tempCell, destCell);
-				if(tempCell1 != null)
+				Cell cornerCell = OneTurningPoint(tempCell, destCell);
+				if(cornerCell != null)
 				{
 					m_linePathList.Add(tempCell);
-					m_linePathList.Add(tempCell1);
+					m_linePathList.Add(cornerCell);
 					m_linePathList.Add(destCell);
 					return m_linePathList;
 				}
@@ -129,11 +129,11 @@ public class Line
 			}
 			else
 			{
-				Cell tempCell1 = OneTurningPoint(tempCell, destCell);
-				if(tempCell1 != null)
+				Cell cornerCell = OneTurningPoint(tempCell, destCell);
+				if(cornerCell != null)
 				{
 					m_linePathList.Add(tempCell);
-					m_linePathList.Add(tempCell1);
+					m_linePathList.Add(cornerCell);
 					m_linePathList.Add(destCell);
 					return m_linePathList;
 				}
@@ -215,30 +215,30 @@ public class Line
 		int row = srcCell.m_cellData.Row;
 		int col = destCell.m_cellData.Col;
 		
-		bool iConnected = false;
+		bool isConnected = false;
 		
-		Cell theCell = GetCellWithRowandCol(row, col);
+		Cell cornerCell = GetCellWithRowandCol(row, col);
 		
-		if(IsEmpty(theCell))
+		if(IsEmpty(cornerCell))
 		{
-			iConnected = ZeroTurningPoint(srcCell, theCell);
-			if(iConnected && (ZeroTurningPoint(theCell, destCell)))
+			isConnected = ZeroTurningPoint(srcCell, cornerCell);
+			if(isConnected && (ZeroTurningPoint(cornerCell, destCell)))
 			{
-				return theCell;
+				return cornerCell;
 			}	
 		}
 		
 		row = destCell.m_cellData.Row;
 		col = srcCell.m_cellData.Col;
 		
-		theCell = GetCellWithRowandCol(row, col);
+		cornerCell = GetCellWithRowandCol(row, col);
 		
-		if(IsEmpty(theCell))
+		if(IsEmpty(cornerCell))
 		{
-			iConnected = ZeroTurningPoint(srcCell, theCell);
-			if(iConnected && (ZeroTurningPoint(theCell, destCell)))
+			isConnected = ZeroTurningPoint(srcCell, cornerCell);
+			if(isConnected && (ZeroTurningPoint(cornerCell, destCell)))
 			{
-				return theCell;
+				return cornerCell;
 			}		
 		}
 		

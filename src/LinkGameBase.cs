@@ -32,11 +32,11 @@ public class LinkGameBase
     protected int m_stars = 0;
     protected int[] m_scoreLine;
 
-    protected LinkGameLevelData m_LEVELS_DATA;
+    protected LinkGameLevelData m_levelData;
     protected MapData m_mapData;
 
     /// <summary>上一次点击的格子</summary>
-    protected Cell m_lastSelecCell;
+    protected Cell m_lastSelectedCell;
     /// <summary>上一次垃圾类型 （用於判断 是否消除了同样类型垃圾）</summary>
     protected GarbageType m_lastGarbageType;
 
@@ -69,21 +69,21 @@ public class LinkGameBase
     /// <summary>
     /// <br>构造函数</br>
     /// </summary>
-    /// <param name="LEVELS_DATA">关卡数据</param>
+    /// <param name="levelData">关卡数据</param>
     /// <param name="mapData">地图矩阵数据</param>
-    public LinkGameBase(LinkGameLevelData LEVELS_DATA, MapData mapData)
+    public LinkGameBase(LinkGameLevelData levelData, MapData mapData)
     {
         // Map and Line are built before the level data is read because CreateMap at the end of the
         // constructor needs both.
         m_map = new Map();
         m_line = new Line();
 
-        this.m_LEVELS_DATA = LEVELS_DATA;
+        this.m_levelData = levelData;
         // The score thresholds are computed here, before any match, so UpdateStar always has
         // m_scoreLine set.
-        this.SetScoreLine(m_LEVELS_DATA.TargetScore, m_LEVELS_DATA.Stars);
+        this.SetScoreLine(m_levelData.TargetScore, m_levelData.Stars);
         m_mapData = mapData;
-        m_needTrashTypes = LEVELS_DATA.GarbageTypes;
+        m_needTrashTypes = levelData.GarbageTypes;
 
         // The garbage pool must be chosen before CreateMap, since filling the cells draws from
         // m_garbages.
@@ -101,17 +101,17 @@ public class LinkGameBase
 
 
         // Zero means the level takes every eligible item loaded above with no random trimming.
-        if (m_LEVELS_DATA.GarbageCount ==0)
+        if (m_levelData.GarbageCount ==0)
         {
             return;
         }
 
         //先把垃圾按照类型分类
-        List<List<GARBAGE_DATA>> garbageList = new List<List<GARBAGE_DATA>>();
+        List<List<GARBAGE_DATA>> garbageGroups = new List<List<GARBAGE_DATA>>();
         foreach (var garbageData in m_garbages)
         {
             bool add = false;
-            foreach (var list in garbageList)
+            foreach (var list in garbageGroups)
             {
                 if (list[0].TYPE == garbageData.TYPE)
                 {
@@ -121,35 +121,35 @@ public class LinkGameBase
             }
             if (!add)
             {
-                List<GARBAGE_DATA> tempList = new List<GARBAGE_DATA>();
-                tempList.Add(garbageData);
-                garbageList.Add(tempList);
+                List<GARBAGE_DATA> newGroup = new List<GARBAGE_DATA>();
+                newGroup.Add(garbageData);
+                garbageGroups.Add(newGroup);
             }
         }
         List<GARBAGE_DATA> garbage = new List<GARBAGE_DATA>();
 
         //每个类型随机选一个垃圾
-        for (int i = 0; i < garbageList.Count; i++)
+        for (int i = 0; i < garbageGroups.Count; i++)
         {
-            GARBAGE_DATA randomGarbage = Singleton<Formula>.Instance.RandomItemInList(garbageList[i]);
-            garbageList[i].Remove(randomGarbage);
+            GARBAGE_DATA randomGarbage = Singleton<Formula>.Instance.RandomItemInList(garbageGroups[i]);
+            garbageGroups[i].Remove(randomGarbage);
             garbage.Add(randomGarbage);
         }
-        garbageList.RemoveAll(list => list.Count == 0);
+        garbageGroups.RemoveAll(list => list.Count == 0);
         //剩下的随机挑选补足给定的垃圾种类
-        for (int i = garbage.Count; i < m_LEVELS_DATA.GarbageCount && garbageList.Count > 0; i++)
+        for (int i = garbage.Count; i < m_levelData.GarbageCount && garbageGroups.Count > 0; i++)
         {
-            List<GARBAGE_DATA> garbageL = Singleton<Formula>.Instance.RandomItemInList(garbageList);
-            GARBAGE_DATA randomGarbage = Singleton<Formula>.Instance.RandomItemInList(garbageL);
-            garbageL.Remove(randomGarbage);
+            List<GARBAGE_DATA> garbageGroup = Singleton<Formula>.Instance.RandomItemInList(garbageGroups);
+            GARBAGE_DATA randomGarbage = Singleton<Formula>.Instance.RandomItemInList(garbageGroup);
+            garbageGroup.Remove(randomGarbage);
 
             garbage.Add(randomGarbage);
             // Emptied groups are dropped so RandomItemInList never gets an empty list, and the
             // loop stops once every eligible item is used.
-            if (garbageL.Count == 0)
+            if (garbageGroup.Count == 0)
             {
-                garbageList.Remove(garbageL);
-                if (garbageList.Count == 0)
+                garbageGroups.Remove(garbageGroup);
+                if (garbageGroups.Count == 0)
                 {
                     break;
                 }
@@ -163,7 +163,7 @@ public class LinkGameBase
     /// </summary>
     private void LoadAllGarbages()
     {
-        int garbageLevel = m_LEVELS_DATA.GarbageLevel;
+        int garbageLevel = m_levelData.GarbageLevel;
         m_garbages = new List<GARBAGE_DATA>();
         foreach (var garbageData in DICT_GARBAGE.Para.Values)
         {
@@ -198,13 +198,13 @@ public class LinkGameBase
         OnResort();
 
         //还原已选定的格子
-        if (m_lastSelecCell != null && m_onCellMismatched != null)
+        if (m_lastSelectedCell != null && m_onCellMismatched != null)
         {
             // A null current cell with the held cell tells listeners to drop the highlight,
             // because the held cell's contents may have changed in the shuffle.
-            m_onCellMismatched.Invoke(null, m_lastSelecCell);
+            m_onCellMismatched.Invoke(null, m_lastSelectedCell);
         }
-        m_lastSelecCell = null;
+        m_lastSelectedCell = null;
     }
 
     #endregion Func Init
@@ -237,9 +237,9 @@ public class LinkGameBase
 
         // The first click only stores the cell; the second click is either matched and cleared, or
         // both cells are deselected.
-        if (m_lastSelecCell != null)
+        if (m_lastSelectedCell != null)
         {
-            if (m_lastSelecCell == cell)
+            if (m_lastSelectedCell == cell)
             {
                 // Clicking the held cell again does nothing and keeps it selected.
                 return;
@@ -247,17 +247,17 @@ public class LinkGameBase
             else
             {
                 //獲得兩個方塊是否匹配
-                if (JudgeCellIsMatch(cell, m_lastSelecCell))
+                if (JudgeCellIsMatch(cell, m_lastSelectedCell))
                 {
                     //(連接判斷) 如果能根據雙方線條找到路徑的方式
-                    List<Cell> lineBuffer = CheckLine(cell, m_lastSelecCell);
+                    List<Cell> lineBuffer = CheckLine(cell, m_lastSelectedCell);
                     if (lineBuffer != null)
                     {
                         //顯示路線
-                        FindLineToDraw(cell, m_lastSelecCell);
+                        FindLineToDraw(cell, m_lastSelectedCell);
                         //消除連結的方塊
-                        MatchCell(cell, m_lastSelecCell, m_onCellMatched);
-                        m_lastSelecCell = null;
+                        MatchCell(cell, m_lastSelectedCell, m_onCellMatched);
+                        m_lastSelectedCell = null;
                         return;
                     }
                 }
@@ -266,19 +266,19 @@ public class LinkGameBase
 
         // Reached when a second cell does not match or has no path; both are released instead of
         // the new cell becoming the selection.
-        if (m_lastSelecCell != null)
+        if (m_lastSelectedCell != null)
         {
             //取消選擇格子
             if (m_onCellMismatched != null)
             {
-                m_onCellMismatched.Invoke(cell, m_lastSelecCell);
+                m_onCellMismatched.Invoke(cell, m_lastSelectedCell);
             }
-            m_lastSelecCell = null;
+            m_lastSelectedCell = null;
         }
         else
         {
             //選擇格子
-            m_lastSelecCell = cell;
+            m_lastSelectedCell = cell;
         }
 
         #endregion 邏輯
@@ -338,7 +338,7 @@ public class LinkGameBase
         GARBAGE_DATA[] garbageDatas = new GARBAGE_DATA[cellCount];
         List<AlreadyAppearGarbageData> haveAppear = new List<AlreadyAppearGarbageData>();
         //生产一个类型有两个垃圾数据（确保可以消除）
-        int tempIndex = 0;
+        int garbageIndex = 0;
         for (int i = 0; i < cellCount; i += 2)
         {
             bool isAdd =false;
@@ -346,12 +346,12 @@ public class LinkGameBase
             // cycle of the appearance record.
             while(!isAdd)
             {
-                tempIndex = UnityEngine.Random.Range(0, m_garbages.Count);
-                isAdd=JudgeGarbageDataInAppear(m_garbages[tempIndex], haveAppear, LinkGameConst.GARBAGE_MAX_COUNT);
+                garbageIndex = UnityEngine.Random.Range(0, m_garbages.Count);
+                isAdd=JudgeGarbageDataInAppear(m_garbages[garbageIndex], haveAppear, LinkGameConst.GARBAGE_MAX_COUNT);
             }
-            GARBAGE_DATA tempGarbage = m_garbages[tempIndex];
-            garbageDatas[i] = tempGarbage;
-            garbageDatas[i + 1] = tempGarbage;
+            GARBAGE_DATA garbageData = m_garbages[garbageIndex];
+            garbageDatas[i] = garbageData;
+            garbageDatas[i + 1] = garbageData;
         }
 
         //打乱格子的垃圾数据
@@ -404,7 +404,7 @@ public class LinkGameBase
         {
             // Copies the level's background setting to every cell, including blocks and border
             // cells.
-            cell.m_isShowTypeBG = m_LEVELS_DATA.IsShowCellBackground;
+            cell.m_isShowTypeBG = m_levelData.IsShowCellBackground;
         }
         m_line.SetCells(m_map.AllCells);
 
@@ -489,28 +489,28 @@ public class LinkGameBase
     {
         GARBAGE_DATA garbageData;           //格子数据
         int garbageLifeNum = 0;              //格子生命值
-        bool BsVisible = false;               //交换目标格子是否可见
-        bool AsVisible = false;
+        bool isSwapCellVisible = false;               //交换目标格子是否可见
+        bool isExistCellVisible = false;
 
-        Cell getCell;           //随机交换的格子
+        Cell swapCell;           //随机交换的格子
 
         //获得所有剩余的格子
         List<Cell> existCells = m_map.ExistCells;
-        foreach (var Acell in existCells)
+        foreach (var existCell in existCells)
         {
             do
             {
-                getCell = m_map.AllCells[UnityEngine.Random.Range(0, m_map.AllCells.Count)];
-            } while (getCell.IsBlock || CheckIsBorder(getCell.m_cellData.Row, getCell.m_cellData.Col));
+                swapCell = m_map.AllCells[UnityEngine.Random.Range(0, m_map.AllCells.Count)];
+            } while (swapCell.IsBlock || CheckIsBorder(swapCell.m_cellData.Row, swapCell.m_cellData.Col));
                    
-            garbageData = Acell.GarbageData;
-            garbageLifeNum = Acell.m_cellData.LifeNum;
-            BsVisible = getCell.IsVisible;
-            AsVisible = Acell.IsVisible;
+            garbageData = existCell.GarbageData;
+            garbageLifeNum = existCell.m_cellData.LifeNum;
+            isSwapCellVisible = swapCell.IsVisible;
+            isExistCellVisible = existCell.IsVisible;
 
             //交换垃圾数据（图片和类型）与生命值
-            ChangeCellDatas(Acell, getCell.GarbageData, getCell.m_cellData.LifeNum, BsVisible);
-            ChangeCellDatas(getCell, garbageData, garbageLifeNum, AsVisible);
+            ChangeCellDatas(existCell, swapCell.GarbageData, swapCell.m_cellData.LifeNum, isSwapCellVisible);
+            ChangeCellDatas(swapCell, garbageData, garbageLifeNum, isExistCellVisible);
         }
     }
 
@@ -715,7 +715,7 @@ public class LinkGameBase
         int score = LinkGameConst.UNIT_REMOVE_SCORE;
         if (m_combo > 0)
         {
-            score = Singleton<Formula>.Instance.ComboSocre(LinkGameConst.UNIT_REMOVE_SCORE, m_combo);
+            score = Singleton<Formula>.Instance.ComboScore(LinkGameConst.UNIT_REMOVE_SCORE, m_combo);
         }
 
         //被附加的条件加分
@@ -801,7 +801,7 @@ public class LinkGameBase
 /// </summary>
 public class LinkGameBoss : LinkGameBase
 {
-    public LinkGameBoss(LinkGameLevelData LEVELS_DATA, MapData mapData) : base(LEVELS_DATA, mapData) { }
+    public LinkGameBoss(LinkGameLevelData levelData, MapData mapData) : base(levelData, mapData) { }
 
     protected override void UpdateCombo(GarbageType selectType)
     {
@@ -843,7 +843,7 @@ public class LinkGameBoss : LinkGameBase
         GARBAGE_DATA[] garbageDatas = new GARBAGE_DATA[cellCount];
         List<AlreadyAppearGarbageData> haveAppear = new List<AlreadyAppearGarbageData>();
         //每两个格子为同一类型的垃圾（确保可以消除）
-        int tempIndex = 0;
+        int garbageIndex = 0;
         // lastType marks an open pair: after an odd index the next draw must have the same TYPE,
         // so each type fills an even count.
         bool isAdd = false;
@@ -852,21 +852,20 @@ public class LinkGameBoss : LinkGameBase
         {
             do
             {
-                tempIndex = UnityEngine.Random.Range(0, m_garbages.Count);
-                isAdd = JudgeGarbageDataInAppear(m_garbages[tempIndex], haveAppear, LinkGameConst.BOSS_GARBAGE_MAX_COUNT);
-            } while (!isAdd || (m_garbages[tempIndex].TYPE != lastType && lastType != -1));
+                garbageIndex = UnityEngine.Random.Range(0, m_garbages.Count);
+                isAdd = JudgeGarbageDataInAppear(m_garbages[garbageIndex], haveAppear, LinkGameConst.BOSS_GARBAGE_MAX_COUNT);
+            } while (!isAdd || (m_garbages[garbageIndex].TYPE != lastType && lastType != -1));
 
             // A second item of the same type closes the pair and opens the next one for any type.
-            if (lastType == m_garbages[tempIndex].TYPE)
+            if (lastType == m_garbages[garbageIndex].TYPE)
             {
                 lastType = -1;
             }
             else
             {
-                lastType = m_garbages[tempIndex].TYPE;
+                lastType = m_garbages[garbageIndex].TYPE;
             }
-            GARBAGE_DATA tempGarbage = m_garbages[tempIndex];
-            garbageDatas[i] = tempGarbage;
+            garbageDatas[i] = m_garbages[garbageIndex];
         }
 
         //打乱格子的垃圾数据
@@ -876,7 +875,7 @@ public class LinkGameBoss : LinkGameBase
 }
 public class LinkGameClassic : LinkGameBase
 {
-    public LinkGameClassic(LinkGameLevelData LEVELS_DATA, MapData mapData) : base(LEVELS_DATA, mapData) { }
+    public LinkGameClassic(LinkGameLevelData levelData, MapData mapData) : base(levelData, mapData) { }
     protected override void PreMatchCell(Cell cellA, Cell cellB)
     {
 

@@ -427,7 +427,7 @@ public class LinkGameController : MonoBehaviour
         toCell.SetVisible();
     }
 
-    void OnCellsSprit(Cell fromCell, Cell toCell)
+    void OnCellsSplit(Cell fromCell, Cell toCell)
     {
         UICell fromUICell = m_mapGrid.FindCellInAllCells(fromCell.m_cellData.Row, fromCell.m_cellData.Col);
         UICell toUICell = m_mapGrid.FindCellInAllCells(toCell.m_cellData.Row, toCell.m_cellData.Col);
@@ -582,13 +582,13 @@ public class LinkGameController : MonoBehaviour
                 case LinkGameType.Raiders:
                     m_linkGame = new LinkGameMove(m_levelData, mapData, m_levelData.GameType);
                     m_linkGame.m_onCellMatched = OnCellsMatched;
-                    ((LinkGameMove)m_linkGame).m_onRemove = OnCellsMove;
+                    ((LinkGameMove)m_linkGame).m_onMove = OnCellsMove;
                     break;
                 case LinkGameType.Repeat:
                     m_linkGame = new LinkGameRepeat(m_levelData, mapData);
                     m_linkGame.m_onCellMatched = OnCellsMatched;
                     ((LinkGameRepeat)m_linkGame).m_onRebirth = OnCellsRebirth;
-                    ((LinkGameRepeat)m_linkGame).m_onSpilt = OnCellsSprit;
+                    ((LinkGameRepeat)m_linkGame).m_onSplit = OnCellsSplit;
                     break;
                 case LinkGameType.Boss:
                     m_linkGame = new LinkGameBoss(m_levelData, mapData);

@@ -7,7 +7,7 @@ using System.Collections.Generic;
 /// </summary>
 public class LinkGameMove : LinkGameBase
 {
-    public LinkGameMove(LinkGameLevelData LEVELS_DATA, MapData mapData,LinkGameType type) : base(LEVELS_DATA, mapData)
+    public LinkGameMove(LinkGameLevelData levelData, MapData mapData,LinkGameType type) : base(levelData, mapData)
     {
         m_moveModeType = type;
     }
@@ -17,7 +17,7 @@ public class LinkGameMove : LinkGameBase
     /// Raised with (source, destination) each time a tile's data is moved to another cell, so the
     /// view can animate the slide.
     /// </summary>
-    public LinkGameConst.TwoCellEvent m_onRemove;
+    public LinkGameConst.TwoCellEvent m_onMove;
 
     /// <summary>
     /// Set by a Nearest* scan that stops at a block and read by the Furthest* scan that follows it,
@@ -33,7 +33,7 @@ public class LinkGameMove : LinkGameBase
     {
         // The arguments are swapped here, so cellB becomes the first cell in the directional
         // helpers.
-        MoveUpCells(cellB, cellA);
+        MoveCells(cellB, cellA);
     }
 
     protected override void FillGarbageDatas(List<Cell> existCells)
@@ -50,9 +50,9 @@ public class LinkGameMove : LinkGameBase
         Cell otherCell = m_map.FindCell(row, col);
 
         otherCell.FillGarbageData(cell.GarbageData);
-        if (m_onRemove != null)
+        if (m_onMove != null)
         {
-            m_onRemove(cell, otherCell);
+            m_onMove(cell, otherCell);
         }
     }
 
@@ -60,7 +60,7 @@ public class LinkGameMove : LinkGameBase
     /// Order matters: Nearest sets m_nearestIsBlock, Furthest reads and clears it, and Normal only
     /// acts when the pair is not on the same line.
     /// </summary>
-    private void MoveUpCells(Cell cellA, Cell cellB)
+    private void MoveCells(Cell cellA, Cell cellB)
     {
         switch(m_moveModeType)
         {
@@ -94,12 +94,12 @@ public class LinkGameMove : LinkGameBase
         // When both cells share a column, the Nearest/Furthest pair does the work instead.
         if (firstCell.Col != secondCell.Col)
         {
-            NomalCellMoveIncreasingUp(firstCell);
-            NomalCellMoveIncreasingUp(secondCell);
+            NormalCellMoveIncreasingUp(firstCell);
+            NormalCellMoveIncreasingUp(secondCell);
         } 
     }
 
-    private void NomalCellMoveIncreasingUp(Cell StartMoveCell)
+    private void NormalCellMoveIncreasingUp(Cell StartMoveCell)
     {
         // Walks away from the removed cell and shifts each visible tile back by one until a block
         // or the board edge.
@@ -165,19 +165,19 @@ public class LinkGameMove : LinkGameBase
     /// Unlike the Nearest helper, this returns after one branch; equal rows on the same column call
     /// nothing.
     /// </summary>
-    private void FurthestCellMoveUp(Cell firstCell, Cell secondCel)
+    private void FurthestCellMoveUp(Cell firstCell, Cell secondCell)
     {
-        if (firstCell.Col == secondCel.Col)
+        if (firstCell.Col == secondCell.Col)
         {
-            if (firstCell.Row < secondCel.Row)
+            if (firstCell.Row < secondCell.Row)
             {
-                FurthestCellMoveIncreasingUp(firstCell, secondCel);
+                FurthestCellMoveIncreasingUp(firstCell, secondCell);
                 return;
             }
 
-            if (firstCell.Row > secondCel.Row)
+            if (firstCell.Row > secondCell.Row)
             {
-                FurthestCellMoveIncreasingUp(secondCel, firstCell);
+                FurthestCellMoveIncreasingUp(secondCell, firstCell);
                 return;
             }
         }
@@ -230,12 +230,12 @@ public class LinkGameMove : LinkGameBase
     {
         if (firstCell.Col != secondCell.Col)
         {
-            NomalCellMoveDiminishingDown(firstCell);
-            NomalCellMoveDiminishingDown(secondCell);
+            NormalCellMoveDiminishingDown(firstCell);
+            NormalCellMoveDiminishingDown(secondCell);
         }
     }
 
-    private void NomalCellMoveDiminishingDown(Cell StartMoveCell)
+    private void NormalCellMoveDiminishingDown(Cell StartMoveCell)
     {
         for (int Row = StartMoveCell.Row - 1; Row >= 0; Row--)
         {
@@ -312,19 +312,19 @@ public class LinkGameMove : LinkGameBase
             m_nearestIsBlock = false;
         }
     }
-    private void NearestCellMoveDown(Cell firstCell, Cell secondCel)
+    private void NearestCellMoveDown(Cell firstCell, Cell secondCell)
     {
-        if (firstCell.Col == secondCel.Col)
+        if (firstCell.Col == secondCell.Col)
         {
-            if (firstCell.Row < secondCel.Row)
+            if (firstCell.Row < secondCell.Row)
             {
-                NearestCellMoveDiminishingDown(secondCel, firstCell);
+                NearestCellMoveDiminishingDown(secondCell, firstCell);
                 return;
             }
 
-            if (firstCell.Row > secondCel.Row)
+            if (firstCell.Row > secondCell.Row)
             {
-                NearestCellMoveDiminishingDown(firstCell, secondCel);
+                NearestCellMoveDiminishingDown(firstCell, secondCell);
                 return;
             }
         }
@@ -355,15 +355,15 @@ public class LinkGameMove : LinkGameBase
     {
         if (firstCell.Row != secondCell.Row)
         {
-            NomalCellMoveIncreasingLeft(firstCell);
-            NomalCellMoveIncreasingLeft(secondCell);
+            NormalCellMoveIncreasingLeft(firstCell);
+            NormalCellMoveIncreasingLeft(secondCell);
         }
     }
 
     /// <summary>
     /// A mirror of the upward slide along a row, moving toward lower columns.
     /// </summary>
-    private void NomalCellMoveIncreasingLeft(Cell StartMoveCell)
+    private void NormalCellMoveIncreasingLeft(Cell StartMoveCell)
     {
         for (int Col = StartMoveCell.Col + 1; Col < m_mapData.Column; Col++)
         {
@@ -417,19 +417,19 @@ public class LinkGameMove : LinkGameBase
         }
     }
 
-    private void FurthestCellMoveLeft(Cell firstCell, Cell secondCel)
+    private void FurthestCellMoveLeft(Cell firstCell, Cell secondCell)
     {
-        if (firstCell.Row == secondCel.Row)
+        if (firstCell.Row == secondCell.Row)
         {
-            if (firstCell.Col < secondCel.Col)
+            if (firstCell.Col < secondCell.Col)
             {
-                FurthestCellMoveIncreasingLeft(firstCell, secondCel);
+                FurthestCellMoveIncreasingLeft(firstCell, secondCell);
                 return;
             }
 
-            if (firstCell.Col > secondCel.Col)
+            if (firstCell.Col > secondCell.Col)
             {
-                FurthestCellMoveIncreasingLeft(secondCel, firstCell);
+                FurthestCellMoveIncreasingLeft(secondCell, firstCell);
                 return;
             }
         }
@@ -559,19 +559,19 @@ public class LinkGameMove : LinkGameBase
             m_nearestIsBlock = false;
         }
     }
-    private void NearestCellMoveRight(Cell firstCell, Cell secondCel)
+    private void NearestCellMoveRight(Cell firstCell, Cell secondCell)
     {
-        if (firstCell.Row == secondCel.Row)
+        if (firstCell.Row == secondCell.Row)
         {
-            if (firstCell.Col < secondCel.Col)
+            if (firstCell.Col < secondCell.Col)
             {
-                NearestCellMoveDiminishingRight(secondCel, firstCell);
+                NearestCellMoveDiminishingRight(secondCell, firstCell);
                 return;
             }
 
-            if (firstCell.Col > secondCel.Col)
+            if (firstCell.Col > secondCell.Col)
             {
-                NearestCellMoveDiminishingRight(firstCell, secondCel);
+                NearestCellMoveDiminishingRight(firstCell, secondCell);
                 return;
             }
         }

@@ -9,7 +9,7 @@ using System.Collections.Generic;
 public class LinkGameRebirth : LinkGameBase
 {
     private int m_matchedCount;
-    public LinkGameRebirth(LinkGameLevelData LEVELS_DATA, MapData mapData) : base(LEVELS_DATA, mapData)
+    public LinkGameRebirth(LinkGameLevelData levelData, MapData mapData) : base(levelData, mapData)
     {
 
     }
@@ -60,8 +60,8 @@ public class LinkGameRebirth : LinkGameBase
 
         cellA.SetVisible();
         cellB.SetVisible();
-        cellA.m_isShowTypeBG = m_LEVELS_DATA.IsShowCellBackground;
-        cellB.m_isShowTypeBG = m_LEVELS_DATA.IsShowCellBackground;
+        cellA.m_isShowTypeBG = m_levelData.IsShowCellBackground;
+        cellB.m_isShowTypeBG = m_levelData.IsShowCellBackground;
         // The two revived cells receive the pair of data returned for a count of 2.
         GARBAGE_DATA[] garbageDatas = GetGarbageDatasWithCellCount(2);
         cellA.FillGarbageData(garbageDatas[0]);

@@ -29,14 +29,14 @@ public class LinkGameRepeat : LinkGameBase
 
     private System.Random m_random = new System.Random();
 
-    public LinkGameRepeat(LinkGameLevelData LEVELS_DATA, MapData mapData) : base(LEVELS_DATA, mapData)
+    public LinkGameRepeat(LinkGameLevelData levelData, MapData mapData) : base(levelData, mapData)
     {
 
     }
 
     public LinkGameConst.TwoCellEvent m_onRebirth;
 
-    public LinkGameConst.TwoCellEvent m_onSpilt;
+    public LinkGameConst.TwoCellEvent m_onSplit;
 
     protected override void PreMatchCell(Cell cellA, Cell cellB)
     {
@@ -54,15 +54,15 @@ public class LinkGameRepeat : LinkGameBase
         {
             if (existCells[i].m_cellData.LifeNum == 3)
             {     //原本就是三生命的方块
-                InitNewCell(m_LifeThreeCell, existCells[i]);
+                AddToLifeList(m_LifeThreeCell, existCells[i]);
             }
             else if (existCells[i].m_cellData.LifeNum == 2)
             {//原本是二生命的方块
-                InitNewCell(m_LifeTwoCell, existCells[i]);
+                AddToLifeList(m_LifeTwoCell, existCells[i]);
             }
             else if (existCells[i].m_cellData.LifeNum == 1)
             {//原本是一生命的方块
-                InitNewCell(m_LifeOneCell, existCells[i]);
+                AddToLifeList(m_LifeOneCell, existCells[i]);
             }
         }
         if (m_LifeThreeCell.Count != 0)
@@ -216,27 +216,27 @@ public class LinkGameRepeat : LinkGameBase
 
     }
 
-    private void InitNewCell(List<Cell> cellDatas, Cell cell)
+    private void AddToLifeList(List<Cell> lifeCells, Cell cell)
     {
-        cellDatas.Add(cell);
+        lifeCells.Add(cell);
     }
 
-    private void FindTwoOrThreeCell(Cell cellA, List<Cell> lifeNumscells)
+    private void FindTwoOrThreeCell(Cell centerCell, List<Cell> multiLifeNeighbours)
     {
-        lifeNumscells.Clear();
+        multiLifeNeighbours.Clear();
         for (int i = 0; i < AllCells.Count; i++)
         {
             if (AllCells[i].m_cellData.LifeNum == 2 || AllCells[i].m_cellData.LifeNum == 3)
             {
-                if ((AllCells[i].Row == cellA.Row && AllCells[i].Col == cellA.Col - 1))
+                if ((AllCells[i].Row == centerCell.Row && AllCells[i].Col == centerCell.Col - 1))
 
-                    lifeNumscells.Add(AllCells[i]);
-                else if ((AllCells[i].Row == cellA.Row && AllCells[i].Col == cellA.Col + 1))
-                    lifeNumscells.Add(AllCells[i]);
-                else if ((AllCells[i].Col == cellA.Col && AllCells[i].Row == cellA.Row - 1))
-                    lifeNumscells.Add(AllCells[i]);
-                else if (AllCells[i].Col == cellA.Col && AllCells[i].Row == cellA.Row + 1)
-                    lifeNumscells.Add(AllCells[i]);
+                    multiLifeNeighbours.Add(AllCells[i]);
+                else if ((AllCells[i].Row == centerCell.Row && AllCells[i].Col == centerCell.Col + 1))
+                    multiLifeNeighbours.Add(AllCells[i]);
+                else if ((AllCells[i].Col == centerCell.Col && AllCells[i].Row == centerCell.Row - 1))
+                    multiLifeNeighbours.Add(AllCells[i]);
+                else if (AllCells[i].Col == centerCell.Col && AllCells[i].Row == centerCell.Row + 1)
+                    multiLifeNeighbours.Add(AllCells[i]);
             }
         }
 
@@ -253,7 +253,7 @@ public class LinkGameRepeat : LinkGameBase
             // Border cells are excluded, so splits never fill the outer ring.
             if (Row != 0 && Row != m_mapData.Row - 1 && Col != 0 && Col != m_mapData.Column - 1)
             {
-                if (AllCells[i].IsVisible == false && AllCells[i].IsBlock == false)
+                if (!AllCells[i].IsVisible && !AllCells[i].IsBlock)
                 {
 
                     emptyCells.Add(AllCells[i]);
@@ -300,7 +300,7 @@ public class LinkGameRepeat : LinkGameBase
         if (emptyCells.Count != 0)
         {
             int index = m_random.Next(0, emptyCells.Count);
-            if (emptyCells[index].IsVisible == false && emptyCells[index].IsBlock == false)
+            if (!emptyCells[index].IsVisible && !emptyCells[index].IsBlock)
             {
                 Split(emptyCells[index], cell);
                 emptyCells.RemoveAt(index);
@@ -315,18 +315,18 @@ public class LinkGameRepeat : LinkGameBase
         {
             if (cells[i].m_cellData.LifeNum == 2)
             {
-                bool cellIsThree = false;
+                bool hasPartner = false;
                 for (int j = 0; j < cells.Count; j++)
                 {
 
                     if (cells[j].GarbageData.ID == cells[i].GarbageData.ID && i != j)
                     {
-                        cellIsThree = true;
+                        hasPartner = true;
                         break;
 
                     }
                 }
-                if (!cellIsThree)
+                if (!hasPartner)
                 {
                     int Row = cells[i].Row;
                     int Col = cells[i].Col;
@@ -356,14 +356,14 @@ public class LinkGameRepeat : LinkGameBase
     /// The target becomes a visible one-life tile with the same data, which makes it a match
     /// partner for the source.
     /// </summary>
-    private void Split(Cell cellA, Cell cellB)
+    private void Split(Cell targetCell, Cell sourceCell)
     {
-        cellA.SetVisible();
-        cellA.m_cellData.LifeNum = 1;
-        cellA.FillGarbageData(cellB.GarbageData);
-        cellB.m_cellData.LifeNum -= 1;
-        cellB.m_isSplit = true;
+        targetCell.SetVisible();
+        targetCell.m_cellData.LifeNum = 1;
+        targetCell.FillGarbageData(sourceCell.GarbageData);
+        sourceCell.m_cellData.LifeNum -= 1;
+        sourceCell.m_isSplit = true;
         // Raised with (source, new tile); there is no null check, so it must be assigned.
-        m_onSpilt(cellB, cellA);
+        m_onSplit(sourceCell, targetCell);
     }
 }

@@ -293,7 +293,7 @@ namespace GameRulesTests
         {
             var g = Make(before, (d, m) => new LinkGameMove(d, m, d.GameType), LevelOf(type));
             // Joined as LinkGameController.OnCellsMove: the tile leaves its cell for the other.
-            g.m_onRemove = (from, to) => { from.SetInvisible(); to.SetVisible(); };
+            g.m_onMove = (from, to) => { from.SetInvisible(); to.SetVisible(); };
             Link(g, r1, c1, r2, c2);
             Assert.Equal(after, Show(g));
         }
@@ -311,7 +311,7 @@ namespace GameRulesTests
             var g = Make("....../....../..a.a./....../......", (ld, m) => new LinkGameRepeat(ld, m), d);
             var splits = new List<Cell[]>();
             g.m_onRebirth = (a, b) => { };
-            g.m_onSpilt = (a, b) => splits.Add(new[] { a, b });
+            g.m_onSplit = (a, b) => splits.Add(new[] { a, b });
             At(g, 2, 2).m_cellData.LifeNum = 3;
             Link(g, 2, 4, 2, 2);
             Assert.Equal("....../..a.../..a.../....../......", Show(g));
