@@ -59,14 +59,14 @@ public class CellAnimation : MonoBehaviour {
 		if(IsPlaying && !m_animation.isPlaying)
         {
             m_state = AnimationState.Finished;
-            OnFinshied();
+            OnFinished();
         }
 	}
 
     /// <summary>
     /// Each callback is cleared after it runs, so a later finish cannot call it twice.
     /// </summary>
-    private void OnFinshied()
+    private void OnFinished()
     {
         if(m_isPlayBack)
         {
@@ -159,7 +159,7 @@ public class CellAnimation : MonoBehaviour {
         m_animation.Play(m_clickAni.name);
     }
 
-    public void PlayErroeAni()
+    public void PlayErrorAni()
     {
         m_errorEffect.SetActive(true);
         m_eyeahAni.Play(EyeahAnimation.PlayMode.Loop,m_eyeahAni.Clips[3]);

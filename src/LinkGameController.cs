@@ -116,7 +116,7 @@ public class LinkGameController : MonoBehaviour
         GameSystem.EventMgr.AddListener((int)EEventType.ClearInkType, OnEventClearInkType);
         GameSystem.EventMgr.AddListener((int)EEventType.GameReady, OnReadyAnimationDone);
         GameSystem.EventMgr.AddListener((int)EEventType.Teacher_Finish, OnEventTeacherFinished);
-        GameSystem.EventMgr.AddListener((int)EEventType.FinishLastTrashAnimation, OnEventPlayTrashAnimation);
+        GameSystem.EventMgr.AddListener((int)EEventType.FinishLastTrashAnimation, OnEventLastTrashAnimationFinished);
         GameSystem.EventMgr.AddListener((int)EEventType.ResetCombo, OnEventResetCombo);
         // PauseCombo is raised when the combo window runs out, so running out also resets the
         // combo count in the game logic.
@@ -140,7 +140,7 @@ public class LinkGameController : MonoBehaviour
         GameSystem.EventMgr.DetachListener((int)EEventType.ClearInkType, OnEventClearInkType);
         GameSystem.EventMgr.DetachListener((int)EEventType.GameReady, OnReadyAnimationDone);
         GameSystem.EventMgr.DetachListener((int)EEventType.Teacher_Finish, OnEventTeacherFinished);
-        GameSystem.EventMgr.DetachListener((int)EEventType.FinishLastTrashAnimation, OnEventPlayTrashAnimation);
+        GameSystem.EventMgr.DetachListener((int)EEventType.FinishLastTrashAnimation, OnEventLastTrashAnimationFinished);
         GameSystem.EventMgr.DetachListener((int)EEventType.ResetCombo, OnEventResetCombo);
         GameSystem.EventMgr.DetachListener((int)EEventType.PauseCombo, OnEventResetCombo);
     }
@@ -153,7 +153,7 @@ public class LinkGameController : MonoBehaviour
         return false;
     }
 
-    bool OnEventPlayTrashAnimation(IEvent evt)
+    bool OnEventLastTrashAnimationFinished(IEvent evt)
     {
         m_lastGarbageDestroyed = true;
         return false;
@@ -240,8 +240,7 @@ public class LinkGameController : MonoBehaviour
 
     bool OnEventSelectCell(IEvent evt)
     {
-        Cell selectCell = (Cell)evt.GetParam1();
-        ClickCell(selectCell);
+        ClickCell((Cell)evt.GetParam1());
         return false;
     }
 
@@ -412,8 +411,8 @@ public class LinkGameController : MonoBehaviour
     {
         m_mapGrid.FindCellInAllCells(cellA.m_cellData.Row, cellA.m_cellData.Col).Rebirth();
         m_mapGrid.FindCellInAllCells(cellB.m_cellData.Row, cellB.m_cellData.Col).Rebirth();
-        Dictionary<GarbageType, int> remainlGarbageType = m_linkGame.m_map.GetRemainGarbageType();
-        m_uiTrashManager.UpdateRemainGarbageTypes(remainlGarbageType);
+        Dictionary<GarbageType, int> remainGarbageTypes = m_linkGame.m_map.GetRemainGarbageType();
+        m_uiTrashManager.UpdateRemainGarbageTypes(remainGarbageTypes);
     }
 
     void OnCellsMove(Cell fromCell, Cell toCell)
@@ -605,8 +604,8 @@ public class LinkGameController : MonoBehaviour
             m_linkGame.m_onCellMismatched = OnCellsMisMatch;
             m_linkGame.m_onResort = OnResort;
 
-            Dictionary<GarbageType, int> remainlGarbageType = m_linkGame.m_map.GetRemainGarbageType();
-            m_uiTrashManager.UpdateRemainGarbageTypes(remainlGarbageType);
+            Dictionary<GarbageType, int> remainGarbageTypes = m_linkGame.m_map.GetRemainGarbageType();
+            m_uiTrashManager.UpdateRemainGarbageTypes(remainGarbageTypes);
             m_trashMoveManeger.SetMap(m_linkGame.m_map);
             if (m_levelData.InkType == InkType.MoveTrash)
             {
@@ -645,10 +644,9 @@ public class LinkGameController : MonoBehaviour
     private void DrawLine(List<Cell> cells)
     {
         List<UICell> uiCells = new List<UICell>();
-        foreach (Cell cla in cells)
+        foreach (Cell cell in cells)
         {
-            UICell uiCell = m_mapGrid.FindCellInAllCells(cla.m_cellData.Row, cla.m_cellData.Col);
-            uiCells.Add(uiCell);
+            uiCells.Add(m_mapGrid.FindCellInAllCells(cell.m_cellData.Row, cell.m_cellData.Col));
         }
         m_drawLine.DrawLinePath(uiCells);
     }
@@ -672,8 +670,7 @@ public class LinkGameController : MonoBehaviour
         if (m_levelData.InkType == InkType.GarbageType)
         {
             GarbageType type = (GarbageType)firstCell.CELL.GarbageData.TYPE;
-            RectTransform trash;
-            trash = m_uiTrashManager.JudgeWhichTrash(type);
+            RectTransform trash = m_uiTrashManager.JudgeWhichTrash(type);
 
             firstCell.MoveToGarbagebin(trash, m_mapGrid.m_cellGrid.transform.parent);
             secondCell.MoveToGarbagebin(trash, m_mapGrid.m_cellGrid.transform.parent);

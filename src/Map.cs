@@ -70,15 +70,15 @@ public class Map
 	//查看当前地图中剩余垃圾类型
 	public List<GarbageType> GetRemainGarbageTypeList()
 	{
-		List<GarbageType> garbageDic = new List<GarbageType>();
+		List<GarbageType> garbageTypes = new List<GarbageType>();
 		foreach(Cell info in ExistCells)
 		{
 			GarbageType type = (GarbageType)info.GarbageData.TYPE;
-			if(!garbageDic.Contains(type))
+			if(!garbageTypes.Contains(type))
 			{
-				garbageDic.Add(type);
+				garbageTypes.Add(type);
 			}
 		}
-		return garbageDic;
+		return garbageTypes;
 	}
 }

@@ -32,16 +32,15 @@ public class PathLinePainter : MonoBehaviour
             // The segment is anchored at the start cell and rotated so that its up axis points at
             // the next cell, so its pivot must sit at the bottom edge.
             m_image.m_image.transform.position = linePathList[i].transform.position;//设置节点位置到两个端点位置
-            Vector3 vector = linePathList[i + 1].transform.position - linePathList[i].transform.position;
+            Vector3 direction = linePathList[i + 1].transform.position - linePathList[i].transform.position;
             // Z is dropped so that the rotation stays in the screen plane.
-            vector.z = 0;
-            Quaternion quaternion = Quaternion.FromToRotation(Vector3.up, vector);
-            m_image.m_image.transform.rotation = quaternion;//设置偏移角度
+            direction.z = 0;
+            m_image.m_image.transform.rotation = Quaternion.FromToRotation(Vector3.up, direction);//设置偏移角度
             // The length uses local positions while the direction uses world positions, so the two
             // agree only when the cells share one parent and are not scaled.
-            float sumOffSet = Vector3.Distance(linePathList[i + 1].transform.localPosition, linePathList[i].transform.localPosition);//两点的间的距离
+            float length = Vector3.Distance(linePathList[i + 1].transform.localPosition, linePathList[i].transform.localPosition);//两点的间的距离
             // The width is fixed at 60 units and the height spans the two cells.
-            rectTransform.sizeDelta = new Vector2(60, sumOffSet);//设置节点长度
+            rectTransform.sizeDelta = new Vector2(60, length);//设置节点长度
 
         }
         StartCoroutine(DestroyLine(lineObject));

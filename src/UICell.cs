@@ -174,7 +174,7 @@ public class UICell:MonoBehaviour
     public float m_hideMaskTime;
     private float m_time;
 
-    private UICell m_righCell = null;
+    private UICell m_rightCell = null;
     private UICell m_bottomCell = null;
     private bool m_canClick = false;
     private bool m_isTrashMoveStart = true;
@@ -341,7 +341,7 @@ public class UICell:MonoBehaviour
     /// Split effects depend on the life left: 1 plays the life-two burst, 2 the life-three burst;
     /// other values play no effect before Show.
     /// </summary>
-    private void Splite()
+    private void Split()
     {
         if (m_cell.m_isSplit)
         {
@@ -393,7 +393,7 @@ public class UICell:MonoBehaviour
     {
         if (rightCell != null)
         {
-            m_righCell = rightCell;
+            m_rightCell = rightCell;
         }
     }
 
@@ -408,12 +408,12 @@ public class UICell:MonoBehaviour
     public void OnError()
     {
         m_selectEffect.SetActive(false);
-        m_selfAnimationScript.PlayErroeAni();
+        m_selfAnimationScript.PlayErrorAni();
     }
 
     public void OnExplosion()
     {
-        OnDisselect();
+        OnDeselect();
         var anim = Instantiate(m_bombAniPrefab);
         anim.transform.SetParent(transform, false);
         anim.Play();
@@ -426,7 +426,7 @@ public class UICell:MonoBehaviour
 
     public void OnRemoved()
     {
-        OnDisselect();
+        OnDeselect();
         // Removal effect follows the life count: 1 plain burst, 2 and 3 their own effects; any
         // other value shows none.
         if (m_cell.m_cellData.LifeNum == 1)
@@ -509,9 +509,9 @@ public class UICell:MonoBehaviour
 
     public void SplitToOtherCells(UICell toCell, System.Action onMoveDone = null)
     {
-        // Splite runs before cloning, so the clone copies data with the split flag already cleared
+        // Split runs before cloning, so the clone copies data with the split flag already cleared
         // by Show.
-        Splite();
+        Split();
         var targetCell = Instantiate(this, transform.parent.parent, false);
         targetCell.gameObject.name = "Split Cell";
         targetCell.CELL = new Cell();
@@ -538,15 +538,15 @@ public class UICell:MonoBehaviour
     /// </summary>
     private void PlayNextCells()
     {
-        if (m_righCell == null && m_bottomCell == null)
+        if (m_rightCell == null && m_bottomCell == null)
         {
             GameSystem.EventMgr.TriggerEvent(new GameEvent(EEventType.Map_Shown));
         }
         else
         {
-            if (m_righCell != null)
+            if (m_rightCell != null)
             {
-                m_righCell.Show();
+                m_rightCell.Show();
             }
             if (m_bottomCell != null)
             {
@@ -663,7 +663,7 @@ public class UICell:MonoBehaviour
     /// <summary>
     /// 去选中的光效
     /// </summary>
-    private void OnDisselect()
+    private void OnDeselect()
     {
         m_selectEffect.SetActive(false);
     }

@@ -37,13 +37,13 @@ public class UIMapGrid : MonoBehaviour
 
         foreach (var cell in allCells)
         {
-            UICell grid = Instantiate(m_cellPrefab);
-            grid.name = string.Format("Cell {0}-{1}", cell.m_cellData.Row, cell.m_cellData.Col);
-            grid.transform.SetParent(m_cellGrid.transform, false);
-            grid.transform.localScale = Vector3.one;
+            UICell uiCell = Instantiate(m_cellPrefab);
+            uiCell.name = string.Format("Cell {0}-{1}", cell.m_cellData.Row, cell.m_cellData.Col);
+            uiCell.transform.SetParent(m_cellGrid.transform, false);
+            uiCell.transform.localScale = Vector3.one;
 
-            grid.CELL = cell;
-            m_allUICells.Add(grid);
+            uiCell.CELL = cell;
+            m_allUICells.Add(uiCell);
         }
 
         // Links every cell to its right and lower neighbour by row and column; gaps in the grid
@@ -61,17 +61,17 @@ public class UIMapGrid : MonoBehaviour
         int thisCellRow = cell.CELL.m_cellData.Row;
         int thisCellCol = cell.CELL.m_cellData.Col;
 
-        int row = thisCellRow + 1;
-        int col = thisCellCol + 1;
+        int bottomRow = thisCellRow + 1;
+        int rightCol = thisCellCol + 1;
 
-        UICell rightCell = FindCellInAllCells(thisCellRow, col);
+        UICell rightCell = FindCellInAllCells(thisCellRow, rightCol);
         cell.SetRightCell(rightCell);
         if (rightCell != null)
         {
             FindNextCell(rightCell);
         }
 
-        UICell bottomCell = FindCellInAllCells(row, thisCellCol);
+        UICell bottomCell = FindCellInAllCells(bottomRow, thisCellCol);
         cell.SetBottomCell(bottomCell);
         if (bottomCell != null)
         {
