@@ -76,24 +76,24 @@ public class ObjPlayer
     /// <summary>A new player: the first levels unlocked, full hearts, the starting items.</summary>
     public static ObjPlayer NewPlayer()
     {
-        ObjPlayer obj = new ObjPlayer();
+        ObjPlayer player = new ObjPlayer();
         foreach (LEVELS_DATA level in DICT_LEVELS.Para.Values)
         {
             if (level.REQUIRE == 0)
             {
-                obj.Levels.GetOrAdd(level.ID);
+                player.Levels.GetOrAdd(level.ID);
             }
         }
         foreach (ITEMS_DATA item in DICT_ITEMS.Para.Values)
         {
             if (item.START_COUNT > 0)
             {
-                obj.UpdateItem(item.ID, item.START_COUNT);
+                player.UpdateItem(item.ID, item.START_COUNT);
             }
         }
-        obj.LuckyDraw.CheckCanDraw();
-        obj.UnlockBossLevels();
-        return obj;
+        player.LuckyDraw.CheckCanDraw();
+        player.UnlockBossLevels();
+        return player;
     }
 
     public ObjItem FindItem(int itemID)
@@ -112,7 +112,7 @@ public class ObjPlayer
         item.AddCount(count);
     }
 
-    public bool IsNeedShowNewbiedGuide(int guideID)
+    public bool IsNeedShowNewbieGuide(int guideID)
     {
         return !FinishedGuides.Contains(guideID);
     }
@@ -139,8 +139,8 @@ public class ObjPlayer
             {
                 continue;
             }
-            ObjBossLevelRecord require = BossLevels.FindBossLevelRecord(boss.REQUIRE);
-            if ((boss.REQUIRE == 0 || (require != null && require.LevelState == LevelState.COMPLETE))
+            ObjBossLevelRecord requiredRecord = BossLevels.FindBossLevelRecord(boss.REQUIRE);
+            if ((boss.REQUIRE == 0 || (requiredRecord != null && requiredRecord.LevelState == LevelState.COMPLETE))
                 && energy >= boss.REQUIRE_ENERGY)
             {
                 record = BossLevels.GetOrAdd(boss.ID);

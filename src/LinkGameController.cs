@@ -215,7 +215,7 @@ public class LinkGameController : MonoBehaviour
         // needed, or the prefab or parent is unassigned, the clock starts at once.
         if (m_needShowTeacherID != 0)
         {
-            if (Singleton<GamePlayer>.Instance.Obj.IsNeedShowNewbiedGuide(m_needShowTeacherID) &&
+            if (Singleton<GamePlayer>.Instance.Obj.IsNeedShowNewbieGuide(m_needShowTeacherID) &&
                 m_teacherPrefab != null && m_teacherParent != null)
             {
                 GameObject teacherObj = Instantiate<Teacher>(m_teacherPrefab).gameObject;

@@ -49,7 +49,7 @@ public class SetMapData : MonoBehaviour
     //地图列数
     private int m_column;
     //统计可见格子数量
-    private int m_num;
+    private int m_visibleCount;
 
     //地图格子父物体
     public GridLayoutGroup m_map;
@@ -93,24 +93,23 @@ public class SetMapData : MonoBehaviour
     /// Counts only cells that hold a thing. Life values outside 1 to 3 add to the visible total but
     /// to no life bucket.
     /// </summary>
-    private void SetNum(List<EditCell> m_cellList)
+    private void SetNum(List<EditCell> cells)
     {
         int visibelNum = 0, lifeNum1 = 0, lifeNum2 = 0, lifeNum3 = 0;
-        float restMoney = 0;
-        for (int i = 0; i < m_cellList.Count; i++)
+        for (int i = 0; i < cells.Count; i++)
         {
-            if (m_cellList[i].m_isHadThing)
+            if (cells[i].m_isHadThing)
             {
                 visibelNum++;
-                if (m_cellList[i].m_LifeNum == 1)
+                if (cells[i].m_LifeNum == 1)
                 {
                     lifeNum1++;
                 }
-                else if (m_cellList[i].m_LifeNum == 2)
+                else if (cells[i].m_LifeNum == 2)
                 {
                     lifeNum2++;
                 }
-                else if (m_cellList[i].m_LifeNum == 3)
+                else if (cells[i].m_LifeNum == 3)
                 {
                     lifeNum3++;
                 }
@@ -118,17 +117,17 @@ public class SetMapData : MonoBehaviour
         }
         // Coin estimate is total clears halved, times ten. For example, 4 one-life, 2 two-life and
         // 1 three-life cells give (4+4+3)/2*10 = 55.
-        restMoney = (lifeNum1 + lifeNum2 * 2 + lifeNum3 * 3) / 2f * 10f;
+        float estimatedCoins = (lifeNum1 + lifeNum2 * 2 + lifeNum3 * 3) / 2f * 10f;
         m_visibelCellNumtx.text = visibelNum.ToString();
         m_life1Numtx.text = lifeNum1.ToString();
         m_life2Numtx.text = lifeNum2.ToString();
         m_life3Numtx.text = lifeNum3.ToString();
-        m_estimateNumtx.text = restMoney.ToString();
+        m_estimateNumtx.text = estimatedCoins.ToString();
     }
 
     void Start()
     {
-        m_createMapBtn.onClick.AddListener(CreatMap);
+        m_createMapBtn.onClick.AddListener(CreateMap);
         m_saveMapBtn.onClick.AddListener(SaveMap);
         m_loadMapBtn.onClick.AddListener(LoadMap);
         m_clearMapBtn.onClick.AddListener(ClearMap);
@@ -146,7 +145,7 @@ public class SetMapData : MonoBehaviour
     /// Parses row and column from the fields. A failed parse yields 0, which still builds the 2x2
     /// border-only grid.
     /// </summary>
-    private void CreatMap()
+    private void CreateMap()
     {
         m_cellList.Clear();
         if (m_map.transform.childCount != 0)
@@ -216,7 +215,7 @@ public class SetMapData : MonoBehaviour
     /// </summary>
     private void SaveMap()
     {
-        m_num = 0;
+        m_visibleCount = 0;
         MapData newMapData = new MapData();
         for (int i = 0; i < m_row; i++)
         {
@@ -250,29 +249,29 @@ public class SetMapData : MonoBehaviour
         newMapData.Column = m_column;
         // Any cell with life above one sends the save down the grouping path; otherwise only
         // visible-count parity is checked.
-        bool isCanBeSerialized = false;
+        bool hasMultiLifeCell = false;
         for (int i = 0; i < newMapData.Cells.Count; i++)
         {
             if (newMapData.Cells[i].LifeNum > 1)
             {
-                isCanBeSerialized = true;
+                hasMultiLifeCell = true;
                 break;
             }
         }
-        if (isCanBeSerialized == false)
+        if (!hasMultiLifeCell)
         {
             for (int i = 0; i < newMapData.Cells.Count; i++)
             {
                 if (newMapData.Cells[i].CellState == CellState.VISIBLE)
                 {
-                    m_num++;
+                    m_visibleCount++;
                 }
             }
             // A map of only single-clear cells must have an even number of visible cells, since
             // they are cleared in pairs.
-            if (m_num % 2 == 0)
+            if (m_visibleCount % 2 == 0)
             {
-                ///保存地图
+                //保存地图
                 var fileDirPath = Path.Combine(Application.dataPath, "Resources", "Levels", string.Format("{0}.bytes", fileName));
 
                 Debugger.Log("[mora] SaveMap() 保存路径 {0}", fileDirPath);
@@ -293,25 +292,25 @@ public class SetMapData : MonoBehaviour
         }
 
 
-        if (isCanBeSerialized == true)
+        if (hasMultiLifeCell)
         {
             // Reset before the fill, because FillMapData sets this flag and the file is written
             // only when it ends true.
             m_canBeCreated = false;
             m_cellMap.AllCells.Clear();
             m_cellMap.CreateMap(newMapData);
-            List<Cell> visuableCells = new List<Cell>();
+            List<Cell> visibleCells = new List<Cell>();
             for (int i = 0; i < m_cellMap.AllCells.Count; i++)
             {
                 if (m_cellMap.AllCells[i].IsVisible)
                 {
-                    visuableCells.Add(m_cellMap.AllCells[i]);
+                    visibleCells.Add(m_cellMap.AllCells[i]);
                 }
             }
             // Only visible cells take part in the garbage grouping.
-            FillMapData(visuableCells);
+            FillMapData(visibleCells);
             //保存生成地图,如果不能进行随机连线赋值，则需要重新创建地图
-            if (m_canBeCreated == true)
+            if (m_canBeCreated)
             {
                 var fileDirPath = Path.Combine(Application.dataPath, "Resources", "Levels", string.Format("{0}.bytes", fileName));
 
@@ -369,7 +368,7 @@ public class SetMapData : MonoBehaviour
         m_map.constraintCount = m_column;
         m_inputFieldRow.text = (m_row - 2).ToString();
         m_inputFieldColumn.text = (m_column - 2).ToString();
-        m_inputFieldNewFileName.text = fileName.ToString();
+        m_inputFieldNewFileName.text = fileName;
         Debugger.Log(m_row + "反序列化的行");
         Debugger.Log(m_column + "反序列化的列");
         for (int i = 0; i < m_row; i++)
@@ -429,7 +428,7 @@ public class SetMapData : MonoBehaviour
     /// </summary>
     private void SaveExistMap()
     {
-        m_num = 0;
+        m_visibleCount = 0;
         string fileName = m_inputFieldExistFileName.text;
         for (int i = 0; i < m_cellList.Count; i++)
         {
@@ -463,26 +462,26 @@ public class SetMapData : MonoBehaviour
                 m_newMapData.Cells[i].LifeNum = -1;
             }
         }
-        bool isCanBeSerialized = false;
+        bool hasMultiLifeCell = false;
         for (int i = 0; i < m_newMapData.Cells.Count; i++)
         {
             if (m_newMapData.Cells[i].LifeNum > 1)
             {
-                isCanBeSerialized = true;
+                hasMultiLifeCell = true;
                 break;
             }
         }
-        if (isCanBeSerialized == false)
+        if (!hasMultiLifeCell)
         {
             //计算可消除的格子数量
             for (int i = 0; i < m_newMapData.Cells.Count; i++)
             {
                 if (m_newMapData.Cells[i].CellState == CellState.VISIBLE)
                 {
-                    m_num++;
+                    m_visibleCount++;
                 }
             }
-            if (m_num % 2 == 0)
+            if (m_visibleCount % 2 == 0)
             {
                 string filePathSaveExist = Path.Combine(Application.dataPath, "Resources", "Levels", string.Format("{0}.bytes", fileName));
 
@@ -504,22 +503,22 @@ public class SetMapData : MonoBehaviour
 
         }
 
-        if (isCanBeSerialized == true)
+        if (hasMultiLifeCell)
         {
             m_canBeCreated = false;
             m_cellMap.AllCells.Clear();
             m_cellMap.CreateMap(m_newMapData);
-            List<Cell> visuableCells = new List<Cell>();
+            List<Cell> visibleCells = new List<Cell>();
             for (int i = 0; i < m_cellMap.AllCells.Count; i++)
             {
                 if (m_cellMap.AllCells[i].IsVisible)
                 {
-                    visuableCells.Add(m_cellMap.AllCells[i]);
+                    visibleCells.Add(m_cellMap.AllCells[i]);
                 }
             }
-            FillMapData(visuableCells);
+            FillMapData(visibleCells);
             //保存生成地图,如果不能进行随机连线赋值，则需要重新创建地图
-            if (m_canBeCreated == true)
+            if (m_canBeCreated)
             {
                 string filePathSaveExist = Path.Combine(Application.dataPath, "Resources", "Levels", string.Format("{0}.bytes", fileName));
                 Debugger.Log("[mora] SaveMap() 保存路径 {0}", filePathSaveExist);
@@ -545,24 +544,24 @@ public class SetMapData : MonoBehaviour
     /// goes through DataLoaderCommon with a Levels/ prefix. Returns null when the file is missing
     /// or the load throws.
     /// </summary>
-    public MapData Deserialization(string path)
+    public MapData Deserialization(string fileName)
     {
         MapData mapData = null;
         //如果存在相应的加密地图文件
-        if (File.Exists(Path.Combine(Application.dataPath, "Resources", "Levels", string.Format("{0}.bytes", path))))
+        if (File.Exists(Path.Combine(Application.dataPath, "Resources", "Levels", string.Format("{0}.bytes", fileName))))
         {
             try
             {
-                mapData = DataLoaderCommon.Load<MapData>("Levels/", path);
+                mapData = DataLoaderCommon.Load<MapData>("Levels/", fileName);
             }
             catch (Exception e)
             {
-                Debugger.LogError("[mora]  文件名 = {0}  错误信息:{1}  堆栈信息:{2}", path, e.Message, e.StackTrace);
+                Debugger.LogError("[mora]  文件名 = {0}  错误信息:{1}  堆栈信息:{2}", fileName, e.Message, e.StackTrace);
             }
         }
         else
         {
-            Debugger.LogError("[mora]  文件路径不存在 = {0}", path);
+            Debugger.LogError("[mora]  文件路径不存在 = {0}", fileName);
         }
 
         if (mapData != null)

@@ -60,7 +60,7 @@ public class UIBossLevels : UIBase
 		if (m_levelBossList[0].LevelState == LevelState.UNLOCK) 
 		{
 			// 如果 开启新手引导
-			if (GamePlayer.Instance.Obj.IsNeedShowNewbiedGuide(BOSS_LEVEL_MAP_NEWBIE_GUILD_ID)) 
+			if (GamePlayer.Instance.Obj.IsNeedShowNewbieGuide(BOSS_LEVEL_MAP_NEWBIE_GUILD_ID)) 
 			{
 				// The teacher is created only once per screen instance, so repeated shows neither
 				// add more teachers nor trigger the mask again.

@@ -109,7 +109,7 @@ namespace GameRulesTests
             ObjPlayer obj = Player.Obj;
             Assert.Equal(saved, JsonSerializer.Serialize(obj, json));
             Assert.Equal((2, 2, 9, 2, 2), (obj.Levels.SelectLevel, obj.Levels.FindLevelRecord(1).BestStars, obj.Heart.Hearts, obj.FindItem(1100001).Count, obj.LuckyDraw.LuckyDrawCount));
-            Assert.False(obj.IsNeedShowNewbiedGuide(1200001));
+            Assert.False(obj.IsNeedShowNewbieGuide(1200001));
             Assert.Contains(1000001, obj.HandBook.Garbages);
         }
     }
