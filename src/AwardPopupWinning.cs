@@ -32,8 +32,7 @@ public class AwardPopupWinning : MonoBehaviour
 
     private bool OnShowReward(IEvent evt)
     {
-        LUCKY_DRAW_DATA draw = (LUCKY_DRAW_DATA)evt.GetParam1();
-        ShowAward(draw);
+        ShowAward((LUCKY_DRAW_DATA)evt.GetParam1());
         return false;
     }
 

@@ -21,7 +21,7 @@ public class ItemPopup : UIBase
 	{
 		return new SysEventData[]
 		{
-			new SysEventData((int)EventID_UI.UI_ShowItemPopUp,new GameEventHandle(Show))
+			new SysEventData((int)EventID_UI.UI_ShowItemPopUp,Show)
 		};
 	}
 	

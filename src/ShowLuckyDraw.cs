@@ -21,7 +21,7 @@ public class ShowLuckyDraw : MonoBehaviour
     void Start()
     {
         m_ShowDrawBtn.m_button.onClick.AddListener(LuckyDraw);
-        UpdateLuckDrawState();
+        UpdateLuckyDrawState();
     }
 
     void OnDestroy()
@@ -35,12 +35,12 @@ public class ShowLuckyDraw : MonoBehaviour
         GameSystem.EventMgr.TriggerEvent(new GameEvent(EventTypeConst.opendialog_drawprize));
     }
 
-    private void UpdateLuckDrawState()
+    private void UpdateLuckyDrawState()
     {
-        bool state = Singleton<GamePlayer>.Instance.Obj.LuckyDraw.CheckCanDraw();
-        m_redDot.gameObject.SetActive(state);
+        bool canDraw = Singleton<GamePlayer>.Instance.Obj.LuckyDraw.CheckCanDraw();
+        m_redDot.gameObject.SetActive(canDraw);
         DaldanexAnimation.PlayMode mode = DaldanexAnimation.PlayMode.Stop;
-        if (state)
+        if (canDraw)
         {
             mode = DaldanexAnimation.PlayMode.Loop;
         }
@@ -49,7 +49,7 @@ public class ShowLuckyDraw : MonoBehaviour
 
     private bool OnLuckyDrawFinished(IEvent evt)
     {
-        UpdateLuckDrawState();
+        UpdateLuckyDrawState();
         // Returns false, as the popup handler does, so other listeners on event 46 are assumed to
         // still receive it.
         return false;

@@ -29,8 +29,8 @@ public class UIBossLevels : UIBase
 	{
 		return new SysEventData[]
 		{
-			new SysEventData((int)EventID_UI.UI_ShowBossLevel,new GameEventHandle(Show)),
-			new SysEventData((int)EventID_UI.UI_HideBossLevel,new GameEventHandle(Hide))
+			new SysEventData((int)EventID_UI.UI_ShowBossLevel,Show),
+			new SysEventData((int)EventID_UI.UI_HideBossLevel,Hide)
 		};
 	}
 	

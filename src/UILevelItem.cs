@@ -50,13 +50,11 @@ public class UILevelItem : MonoBehaviour
             Singleton<GamePlayer>.Instance.EnterLevel(LevelData.ID);
             Singleton<GameSaver>.Instance.Save();
 
-            GameEvent gameEvent = new GameEvent((int)(EEventType.hearts_full));
-            GameSystem.EventMgr.TriggerEvent(gameEvent);
+            GameSystem.EventMgr.TriggerEvent(new GameEvent((int)EEventType.hearts_full));
         }
         else
         {
-            GameEvent gameEvent = new GameEvent((int)(EEventType.hearts_empty));
-            GameSystem.EventMgr.TriggerEvent(gameEvent);
+            GameSystem.EventMgr.TriggerEvent(new GameEvent((int)EEventType.hearts_empty));
         }
     }
 

@@ -15,9 +15,9 @@ public class UILevels : UIBase
     {
         return new SysEventData[]
         {
-            new SysEventData( (int)(EEventType.choose_level_once),Show ),
-            new SysEventData( (int)(EEventType.choose_level_over), Hide),
-            new SysEventData( (int)(EEventType.hearts_full), OnEventSpendHeart)
+            new SysEventData( (int)EEventType.choose_level_once,Show ),
+            new SysEventData( (int)EEventType.choose_level_over, Hide),
+            new SysEventData( (int)EEventType.hearts_full, OnEventSpendHeart)
         };
     }
 

@@ -18,7 +18,7 @@ public class UINoneHeart : UIBase
     {
         return new SysEventData[]
        {
-            new SysEventData((int)GameEventType.ShowNoneHeart, new GameEventHandle(Show))
+            new SysEventData((int)GameEventType.ShowNoneHeart, Show)
        };
     }
     protected override void OnAwaked()

@@ -14,12 +14,12 @@ public class UITop : UIBase
     {
         return new SysEventData[]
         {
-            new SysEventData((int)GameEventType.NewRoundGame, new GameEventHandle(Show)),
-            new SysEventData((int)GameEventType.GameStart, new GameEventHandle(Show)),
-            new SysEventData((int)GameEventType.GameOver, new GameEventHandle(PlayBackAnim)),
-            new SysEventData((int)GameEventType.TimeUp, new GameEventHandle(PlayBackAnim)),
-            new SysEventData((int)GameEventType.PlayerQuit, new GameEventHandle(PlayBackAnim)),
-            new SysEventData((int)GameEventType.BackToRetry, new GameEventHandle(PlayBackAnim)),
+            new SysEventData((int)GameEventType.NewRoundGame, Show),
+            new SysEventData((int)GameEventType.GameStart, Show),
+            new SysEventData((int)GameEventType.GameOver, PlayBackAnim),
+            new SysEventData((int)GameEventType.TimeUp, PlayBackAnim),
+            new SysEventData((int)GameEventType.PlayerQuit, PlayBackAnim),
+            new SysEventData((int)GameEventType.BackToRetry, PlayBackAnim),
         };
     }
 

@@ -229,11 +229,11 @@ public class UITrash:MonoBehaviour
     {
         this.m_midPosX = posX;
     }
-    public void TrashMove(Transform endPos,float moveTime , AnimationCurve moveToEndPos)
+    public void TrashMove(Transform endPos,float moveTime , AnimationCurve moveCurve)
     {
         // The end event is raised from the tween's completion, while the middle event comes from
         // the polling in Update.
-        this.transform.DOMove(endPos.position,moveTime).SetEase(moveToEndPos).onComplete = ()=>
+        this.transform.DOMove(endPos.position,moveTime).SetEase(moveCurve).onComplete = ()=>
         {
             GameSystem.EventMgr.TriggerEvent(new GameEvent((int)Eve.TIPS_IN_GAME_REACH_END,this));
         };

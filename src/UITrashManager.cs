@@ -171,8 +171,7 @@ public class UITrashManager : MonoBehaviour
         if (m_lightingTrash != null && m_lightingTrash.GarbageType == garbageType)
         {
             UnitySingleton<AudioManager>.Instance.PlaySoundEffect(m_lightTrashFinishAudio.name);
-            GameEvent gameEvent = new GameEvent((int)(EEventType.game_garbage_pairdestory));
-            GameSystem.EventMgr.TriggerEvent(gameEvent);
+            GameSystem.EventMgr.TriggerEvent(new GameEvent((int)EEventType.game_garbage_pairdestory));
             // Cleared after firing so the same lit bin cannot trigger the pair event twice.
             m_lightingTrash = null;
         }

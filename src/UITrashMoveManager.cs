@@ -35,7 +35,7 @@ public class UITrashMoveManager : MonoBehaviour
     /// Set when a destroy event removes a bin, cleared when a new pair is sent to a moving bin, so
     /// one sent pair removes at most one bin.
     /// </summary>
-    private bool m_isDistroy;
+    private bool m_isDestroyHandled;
     void Start()
     {
         
@@ -69,7 +69,7 @@ public class UITrashMoveManager : MonoBehaviour
         GameSystem.EventMgr.AddListener((int)EEventType.battle_pause, OnEventPause);
         GameSystem.EventMgr.AddListener((int)EEventType.battle_start, OnEventStart);
         GameSystem.EventMgr.AddListener((int)EEventType.time_up, OnEventTimesUp);
-        GameSystem.EventMgr.AddListener((int)EEventType.game_garbage_destory, OnEventPlayTrashAnimation);
+        GameSystem.EventMgr.AddListener((int)EEventType.game_garbage_destory, OnEventGarbageDestroyed);
         GameSystem.EventMgr.AddListener((int)EEventType.battle_show, OnEventShow);
         GameSystem.EventMgr.AddListener((int)EEventType.game_garbage_overtime, OnEventTrashMoveToEnd);
         GameSystem.EventMgr.AddListener((int)EEventType.game_garbage_halftime, OnEventTrashMoveToMid);
@@ -97,7 +97,7 @@ public class UITrashMoveManager : MonoBehaviour
         GameSystem.EventMgr.DetachListener((int)EEventType.battle_pause, OnEventPause);
         GameSystem.EventMgr.DetachListener((int)EEventType.battle_start, OnEventStart);
         GameSystem.EventMgr.DetachListener((int)EEventType.time_up, OnEventTimesUp);
-        GameSystem.EventMgr.DetachListener((int)EEventType.game_garbage_destory, OnEventPlayTrashAnimation);
+        GameSystem.EventMgr.DetachListener((int)EEventType.game_garbage_destory, OnEventGarbageDestroyed);
         GameSystem.EventMgr.DetachListener((int)EEventType.battle_show, OnEventShow);
         GameSystem.EventMgr.DetachListener((int)EEventType.game_garbage_overtime, OnEventTrashMoveToEnd);
         GameSystem.EventMgr.DetachListener((int)EEventType.game_garbage_halftime, OnEventTrashMoveToMid);
@@ -111,13 +111,13 @@ public class UITrashMoveManager : MonoBehaviour
         return false;
     }
 
-    private bool OnEventPlayTrashAnimation(IEvent evt)
+    private bool OnEventGarbageDestroyed(IEvent evt)
     {
         // Only the first destroy event after a send is handled; repeats are dropped until
         // GarbageMoveToMoveTrash clears the flag.
-        if (!m_isDistroy)
+        if (!m_isDestroyHandled)
         {
-            m_isDistroy = true;
+            m_isDestroyHandled = true;
             GarbageType garbageType = (GarbageType)evt.GetParam1();
             RemoveFirstTrash(garbageType);
         }
@@ -312,7 +312,7 @@ public class UITrashMoveManager : MonoBehaviour
                     {
                         firstCell.MoveToGarbagebin(garbageBin, m_mapGrid.m_cellGrid.transform.parent);
                         secondCell.MoveToGarbagebin(garbageBin, m_mapGrid.m_cellGrid.transform.parent);
-                        m_isDistroy = false;
+                        m_isDestroyHandled = false;
                         return true;
                     }
                 }
