@@ -18,22 +18,22 @@ public class UIAddTimeBounce : MonoBehaviour {
     /// <summary>
     /// onFinished runs when the score roll ends, not when both rolls end.
     /// </summary>
-    public void PlayAddTimeBounce(WinData winDate, Action onFinished) {
+    public void PlayAddTimeBounce(WinData winData, Action onFinished) {
         m_isRemainTimeRolling = true;
         m_isTotalScoreRolling = true;
-        m_totalScore = winDate.m_totalScore;
+        m_totalScore = winData.m_totalScore;
         m_onFinished = onFinished;
 
-        m_timeRolling.SetNumber(winDate.m_remainTime);
+        m_timeRolling.SetNumber(winData.m_remainTime);
         m_timeRolling.m_onRollingNumber = UpdateTime;
-        m_timeRolling.m_onRollingFinished = OnRemainTimeRollingFInished;
+        m_timeRolling.m_onRollingFinished = OnRemainTimeRollingFinished;
         m_timeRolling.UpdateNumber(0);
 
         // Starts from the score before the bonus, e.g. total 1200 with 200 added rolls from 1000
         // to 1200.
-        m_totalScoreRolling.SetNumber(winDate.m_totalScore - winDate.m_addScore);
+        m_totalScoreRolling.SetNumber(winData.m_totalScore - winData.m_addScore);
         m_totalScoreRolling.m_onRollingNumber = UpdateTotalScore;
-        m_totalScoreRolling.m_onRollingFinished = OnTotalScoreRollingFInished;
+        m_totalScoreRolling.m_onRollingFinished = OnTotalScoreRollingFinished;
         m_totalScoreRolling.UpdateNumber(m_totalScore);
     }
 
@@ -45,7 +45,7 @@ public class UIAddTimeBounce : MonoBehaviour {
         m_totalScoreTx.Text = ((int)totalScore).ToString();
     }
 
-    private void OnRemainTimeRollingFInished() {
+    private void OnRemainTimeRollingFinished() {
         m_isRemainTimeRolling = false;
         Reset();
     }
@@ -54,7 +54,7 @@ public class UIAddTimeBounce : MonoBehaviour {
     /// The callback runs before this roll is marked done, so Reset can still see the other roll as
     /// running.
     /// </summary>
-    private void OnTotalScoreRollingFInished() {
+    private void OnTotalScoreRollingFinished() {
         m_onFinished?.Invoke();
         m_isTotalScoreRolling = false;
         Reset();
@@ -65,7 +65,7 @@ public class UIAddTimeBounce : MonoBehaviour {
     /// slower roll.
     /// </summary>
     private void Reset() {
-        if (m_isTotalScoreRolling == false && m_isRemainTimeRolling == false) {
+        if (!m_isTotalScoreRolling && !m_isRemainTimeRolling) {
             m_totalScore = 0;
             m_onFinished = null;
             m_timeRolling.m_onRollingNumber = null;

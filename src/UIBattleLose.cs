@@ -38,7 +38,7 @@ public class UIBattleLose : UIBase
         // On boss levels the heart counter is swapped for the no-heart-needed marker.
         m_noNeedHeart.SetActive(m_isBossLevel);
         m_uiHeart.gameObject.SetActive(!m_isBossLevel);
-        if (m_isBossLevel == false) {
+        if (!m_isBossLevel) {
             m_uiHeart.UpdateHeart();
         }
         UnitySingleton<AudioManager>.Instance.PlaySoundEffect(m_loseAudioClip.name);//播放音乐
@@ -77,13 +77,13 @@ public class UIBattleLose : UIBase
         if (m_uiHeart.IsPlaying) {
             return;
         }
-        UnitySingleton<Advertising>.Instance.ShowInterstitialAd(AdScene.ClickExit, OnExittAdFinished, "点击退出的插屏广告");
+        UnitySingleton<Advertising>.Instance.ShowInterstitialAd(AdScene.ClickExit, OnExitAdFinished, "点击退出的插屏广告");
     }
 
     /// <summary>
     /// Goes home whatever the ad result is.
     /// </summary>
-    private void OnExittAdFinished(bool resuls) {
+    private void OnExitAdFinished(bool watched) {
         GameRoot.SwitchToState(EGameStateType.HomeMain);
     }
 

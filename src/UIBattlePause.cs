@@ -33,9 +33,9 @@ public class UIBattlePause : UIBase
     }
     protected override void OnShowed(IEvent evt) {
         m_Popup_Pause.Show();
-        m_uiHeart.gameObject.SetActive(m_isBossLevel == false);
+        m_uiHeart.gameObject.SetActive(!m_isBossLevel);
         m_noNeedHeart.SetActive(m_isBossLevel);
-        if (m_isBossLevel == false) {
+        if (!m_isBossLevel) {
             m_uiHeart.UpdateHeart();
         }
         // Tells other UI that a pause popup is open; OnHided sends the matching resume event.
@@ -62,7 +62,7 @@ public class UIBattlePause : UIBase
     /// </summary>
     private void PlayBossLevelAgain() {
         var _levelKey = string.Format("boss_{0}", Singleton<GamePlayer>.Instance.Obj.BossLevels.SelectBossLevel);
-        PlayAgian(_levelKey);
+        PlayAgain(_levelKey);
     }
 
     private void PlayNormalLevelAgain() {
@@ -75,7 +75,7 @@ public class UIBattlePause : UIBase
             // fixed callback.
             m_uiHeart.m_onSpendHeartAnimDone = () => {
                 var _levelKey = Singleton<GamePlayer>.Instance.Obj.Levels.SelectLevel.ToString();
-                PlayAgian(_levelKey);
+                PlayAgain(_levelKey);
                 m_Popup_Pause.Hide();
             };
             m_uiHeart.PlaySpendHeartAnim(LinkGameConst.NORMAL_LEVEL_SPEND_HEART);
@@ -84,7 +84,7 @@ public class UIBattlePause : UIBase
         }
     }
 
-    private void PlayAgian(string levelID) {
+    private void PlayAgain(string levelID) {
         // The level is recorded as failed before the replay event restarts it.
         UnitySingleton<GameDataManager>.Instance.MissionFailed(levelID, "游戏重来");
         GameSystem.EventMgr.TriggerEvent(new GameEvent(NamingRule.Evt_GameReplay));
@@ -112,9 +112,9 @@ public class UIBattlePause : UIBase
             UnitySingleton<GameDataManager>.Instance.MissionFailed(_levelKey, "游戏退出");
         }
         // Exit is recorded as failed before the ad, so it is counted even if the ad never ends.
-        UnitySingleton<Advertising>.Instance.ShowInterstitialAd(AdScene.ClickExit, OnExittAdFinished, "点击退出的插屏广告");
+        UnitySingleton<Advertising>.Instance.ShowInterstitialAd(AdScene.ClickExit, OnExitAdFinished, "点击退出的插屏广告");
     }
-    private void OnExittAdFinished(bool resuls) {
+    private void OnExitAdFinished(bool watched) {
         // Boss levels return to boss selection, normal levels to the main home screen.
         if (m_isBossLevel) {
             GameRoot.SwitchToState(EGameStateType.HomeBossSelect);

@@ -49,7 +49,7 @@ public class UIBattleRevive : UIBase
     /// <summary>
     /// Revives whatever the ad result is.
     /// </summary>
-    private void OnReviveAdFinished(bool resuls) {
+    private void OnReviveAdFinished(bool watched) {
         GameSystem.EventMgr.TriggerEvent(new GameEvent(NamingRule.Evt_RevivePlayer));
         Hide();
     }

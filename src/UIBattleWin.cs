@@ -157,10 +157,10 @@ public class UIBattleWin : UIBase {
         if (m_uiHeart.IsPlaying) {
             return;
         }
-        UnitySingleton<Advertising>.Instance.ShowInterstitialAd(AdScene.ClickExit,OnExittAdFinished, "点击退出的插屏广告");
+        UnitySingleton<Advertising>.Instance.ShowInterstitialAd(AdScene.ClickExit,OnExitAdFinished, "点击退出的插屏广告");
     }
 
-    private void OnExittAdFinished(bool resuls)
+    private void OnExitAdFinished(bool watched)
     {
         if (m_isBossLevel) {
             GameRoot.SwitchToState(EGameStateType.HomeBossSelect);
@@ -222,7 +222,7 @@ public class UIBattleWin : UIBase {
     private void ShowButtonAnim() {
         var _level = Singleton<GamePlayer>.Instance.Obj.Levels.SelectLevel;
         // Next level is offered only for normal levels when the table has a following level.
-        if (DICT_LEVELS.Para.ContainsKey(_level + 1) && m_isBossLevel == false) {
+        if (DICT_LEVELS.Para.ContainsKey(_level + 1) && !m_isBossLevel) {
             m_nextLevelBtnAnim.Show();
             m_nextLevelBtnAnim.Play();
             m_uiHeart.UpdateHeart();

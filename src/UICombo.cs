@@ -116,10 +116,10 @@ public class UICombo : MonoBehaviour
         m_timeRemain = remainTime;
 
         // Fill ratio for both bars, e.g. 1.5 s left of 3 s gives 0.5.
-        float res = m_timeRemain / m_totalTime;
+        float fillRatio = m_timeRemain / m_totalTime;
 
-        m_comboTimeBarLeft.m_slider.value = res;
-        m_comboTimeBarRight.m_slider.value = res;
+        m_comboTimeBarLeft.m_slider.value = fillRatio;
+        m_comboTimeBarRight.m_slider.value = fillRatio;
     }
 
     /// <summary>

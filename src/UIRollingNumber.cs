@@ -52,28 +52,28 @@ public class UIRollingNumber : MonoBehaviour
 	{
 		while(m_curNumber != m_targetNumber)
 		{
-			float tempSpeed = 0;
+			float step = 0;
 			// Each step is at least 1 in size and the result is clamped to the target, so the loop
 			// ends exactly on it. Example: 0 to 10 at speed 0.5 steps by 1 and takes 10 steps.
 			if(m_rollingSpeed > 0)
 			{
-				tempSpeed = Mathf.Max(1,m_rollingSpeed);
+				step = Mathf.Max(1,m_rollingSpeed);
 			}
 			else if(m_rollingSpeed < 0)
 			{
-				tempSpeed = Mathf.Min(-1,m_rollingSpeed);
+				step = Mathf.Min(-1,m_rollingSpeed);
 			}
-			float temp = m_curNumber + tempSpeed;
+			float nextNumber = m_curNumber + step;
 			if(m_numberDiff > 0)
 			{
-				temp = Mathf.Min(temp,m_targetNumber);
+				nextNumber = Mathf.Min(nextNumber,m_targetNumber);
 			}
 			else if(m_numberDiff < 0)
 			{
-				temp = Mathf.Max(temp,m_targetNumber);
+				nextNumber = Mathf.Max(nextNumber,m_targetNumber);
 			}
 			
-			m_curNumber = temp;
+			m_curNumber = nextNumber;
 			
 			SetText(m_curNumber);
 			

@@ -43,11 +43,11 @@ public class UIScore : MonoBehaviour {
         GameSystem.EventMgr.AddListener(GameEventType.NewRoundGame, OnCreateNewGame);
     }
 
-    public void SetStarsIsVisible(bool bVale)
+    public void SetStarsIsVisible(bool isVisible)
     {
         for (int i = 0; i < m_stars.Length; i++)
         {
-            m_stars[i].gameObject.SetActive(bVale);
+            m_stars[i].gameObject.SetActive(isVisible);
         }
     }
 
@@ -104,23 +104,23 @@ public class UIScore : MonoBehaviour {
     /// 设置分数
     /// </summary>
     /// <param name="targetScore">红线分数</param>
-    /// <param name="s">星球位置</param>
-    public void SetScores(int targetScore, float[] s)
+    /// <param name="starRatios">星球位置</param>
+    public void SetScores(int targetScore, float[] starRatios)
     {
         m_maxScore = targetScore;
-        #region testData
-        float fData1 = s[0];
-        float fData2 = s[1];
-        // The *180 and /180 cancel out, so each s value is used directly as an angle in radians
+        #region StarPositions
+        float starRatio1 = starRatios[0];
+        float starRatio2 = starRatios[1];
+        // The *180 and /180 cancel out, so each ratio is used directly as an angle in radians
         // times PI, e.g. 0.5 gives PI/2.
-        double data1 = fData1 * 180 * System.Math.PI / 180;
-        double data2 = fData2 * 180 * System.Math.PI / 180;
+        double angle1 = starRatio1 * 180 * System.Math.PI / 180;
+        double angle2 = starRatio2 * 180 * System.Math.PI / 180;
         m_stars[0].transform.SetParent(m_startPos);
         m_stars[1].transform.SetParent(m_startPos);
-        // Places the first two stars on a 100 unit radius around m_startPos; s needs at least two
-        // entries.
-        m_stars[0].transform.localPosition = new Vector3(-100 * (float)System.Math.Cos(data1), -100 * (float)System.Math.Sin(data1), 0);
-        m_stars[1].transform.localPosition = new Vector3(-100 * ((float)System.Math.Cos(data2)), -100 * (float)System.Math.Sin(data2), 0);
+        // Places the first two stars on a 100 unit radius around m_startPos; starRatios needs at
+        // least two entries.
+        m_stars[0].transform.localPosition = new Vector3(-100 * (float)System.Math.Cos(angle1), -100 * (float)System.Math.Sin(angle1), 0);
+        m_stars[1].transform.localPosition = new Vector3(-100 * ((float)System.Math.Cos(angle2)), -100 * (float)System.Math.Sin(angle2), 0);
         #endregion
     }
 

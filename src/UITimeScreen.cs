@@ -8,7 +8,7 @@ using Daldanex.UI;
 public class UITimeScreen : MonoBehaviour {
         
     [SerializeField] DOTweenAnimation m_countdownEffect;
-    bool m_clockPlaying = true;
+    bool m_isShowing = true;
     float m_nowTime;
 
     void Awake()
@@ -19,16 +19,16 @@ public class UITimeScreen : MonoBehaviour {
     public void Show()
     {
         // Repeated Show calls while showing do not restart the effect.
-        if (m_clockPlaying)
+        if (m_isShowing)
             return;
-        m_clockPlaying = true;
+        m_isShowing = true;
         this.gameObject.SetActive(true);
         m_countdownEffect.DORestart();
     }
 
     public void Hide()
     {
-        m_clockPlaying = false;
+        m_isShowing = false;
         m_countdownEffect.DORewind();
         this.gameObject.SetActive(false);
     }

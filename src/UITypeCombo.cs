@@ -48,11 +48,11 @@ public class UITypeCombo : UICombo
                 this.m_comboType.text = "干垃圾";
                 break;
         }
-        foreach (var c in this.m_garbageTypes)
+        foreach (var typeData in this.m_garbageTypes)
         {
-            if(c.garbageType == type)
+            if(typeData.garbageType == type)
             {
-                Color color = c.garbageColor;
+                Color color = typeData.garbageColor;
                 // Alpha is forced to 1 so a transparent configured colour still shows.
                 color.a = 1.0f;
                 this.m_comboData.color = color;
