@@ -11,10 +11,7 @@ public static class GameRoot
     static string s_scene;
     static int s_startEvent;
 
-    public static void SwitchToState(int state)
-    {
-        SwitchToState((EGameStateType)state);
-    }
+
 
     public static void SwitchToState(EGameStateType state)
     {

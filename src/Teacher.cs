@@ -17,17 +17,17 @@ public class Teacher : MonoBehaviour
 
     void Awake()
     {
-        GameSystem.EventMgr.AddListener(GEventType.ON_ENTER_NEWBIE_GUIDE, OnEnterTearcher);
+        GameSystem.EventMgr.AddListener(GEventType.ON_ENTER_NEWBIE_GUIDE, OnEnterTeacher);
         GameSystem.EventMgr.AddListener(GEventType.NEXT_NEWBIE_GUIDE, OnNextTeacher);
     }
 
     private void OnDestroy()
     {
-        GameSystem.EventMgr.DetachListener(GEventType.ON_ENTER_NEWBIE_GUIDE, OnEnterTearcher);
+        GameSystem.EventMgr.DetachListener(GEventType.ON_ENTER_NEWBIE_GUIDE, OnEnterTeacher);
         GameSystem.EventMgr.DetachListener(GEventType.NEXT_NEWBIE_GUIDE, OnNextTeacher);
     }
 
-    bool OnEnterTearcher(IEvent evt)
+    bool OnEnterTeacher(IEvent evt)
     {
         m_teacherObjectData = FindObjectOfType<TeacherObjectData>();
         // The first ID is kept so that completion can be recorded once, under this ID.
@@ -40,18 +40,16 @@ public class Teacher : MonoBehaviour
     {
         if (m_teacherData != null)
         {
-            int nextTeacherID = m_teacherData.NEXT;
-
-            GetTeacherData(nextTeacherID);
+            GetTeacherData(m_teacherData.NEXT);
         }
 
         return false;
     }
 
-    void GetTeacherData(int m_teacherID)
+    void GetTeacherData(int teacherID)
     {
         // A missing ID, including a NEXT of 0, ends the guide.
-        if (DICT_TEACHER.Para.TryGetValue(m_teacherID, out m_teacherData))
+        if (DICT_TEACHER.Para.TryGetValue(teacherID, out m_teacherData))
         {
 
             TeacherType teacherType = (TeacherType)m_teacherData.TYPE;
@@ -64,13 +62,13 @@ public class Teacher : MonoBehaviour
                     m_uiTeacher.ShowMessageTeacher(message);
                     break;
                 case TeacherType.Click:
-                    List<RectTransform> needClickTransforms = FindTargetTransfroms();
+                    List<RectTransform> needClickTransforms = FindTargetTransforms();
                     m_uiTeacher.ShowClickTeacher(message, needClickTransforms);
 
                     break;
                 case TeacherType.Point:
-                    List<RectTransform> targatTransforms = FindTargetTransfroms();
-                    m_uiTeacher.ShowPointerTeacher(message, targatTransforms);
+                    List<RectTransform> targetTransforms = FindTargetTransforms();
+                    m_uiTeacher.ShowPointerTeacher(message, targetTransforms);
 
                     break;
                 case TeacherType.Picture:
@@ -103,16 +101,16 @@ public class Teacher : MonoBehaviour
     /// Walks nested TeacherObjectData by index path and removes entries from the passed list. It
     /// returns only the first-level transform.
     /// </summary>
-    Transform FindTransfromFromObjectList(TeacherObjectData teacherObjectData, List<int> indexList)
+    Transform FindTransformFromObjectList(TeacherObjectData teacherObjectData, List<int> indexList)
     {
-        Transform target = teacherObjectData.FindTransfromWithIndex(indexList[0]);
+        Transform target = teacherObjectData.FindTransformWithIndex(indexList[0]);
         indexList.RemoveAt(0);
         if (indexList.Count > 0 && transform != null)
         {
             TeacherObjectData newTeacherObjectData = target.GetComponent<TeacherObjectData>();
             if (newTeacherObjectData != null)
             {
-                FindTransfromFromObjectList(newTeacherObjectData, indexList);
+                FindTransformFromObjectList(newTeacherObjectData, indexList);
             }
 
         }
@@ -123,13 +121,13 @@ public class Teacher : MonoBehaviour
     /// Target indices resolve on the scene's TeacherObjectData. A missing index or a non-Rect
     /// transform gives a null entry.
     /// </summary>
-    List<RectTransform> FindTargetTransfroms()
+    List<RectTransform> FindTargetTransforms()
     {
         List<RectTransform> rectTransforms = new List<RectTransform>();
         for (int i = 0; i < m_teacherData.TEACH_OBJECT.Length; i++)
         {
-            Transform teacher = m_teacherObjectData.FindTransfromWithIndex(m_teacherData.TEACH_OBJECT[i]);
-            rectTransforms.Add(teacher as RectTransform);
+            Transform target = m_teacherObjectData.FindTransformWithIndex(m_teacherData.TEACH_OBJECT[i]);
+            rectTransforms.Add(target as RectTransform);
         }
         return rectTransforms;
     }

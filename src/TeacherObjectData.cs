@@ -9,7 +9,7 @@ public class TeacherObjectData : MonoBehaviour
     [SerializeField]
     List<Transform> m_teacherObjects = new List<Transform>();
 
-    public Transform FindTransfromWithIndex(int index)
+    public Transform FindTransformWithIndex(int index)
     {
         // Indices past the end give null. A negative index still reaches the list.
         if (m_teacherObjects.Count > index)

@@ -42,6 +42,6 @@ public class UIBossLevelEntrance : MonoBehaviour
 
 	private void EnterBossSys()
 	{
-		GameRoot.SwitchToState((int)EGameStateType.EnterBossLevel);		
+		GameRoot.SwitchToState(EGameStateType.EnterBossLevel);		
 	}
 }

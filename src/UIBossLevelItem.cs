@@ -98,7 +98,7 @@ public class UIBossLevelItem : MonoBehaviour
 		// The entry is recorded and saved before the state switch.
 		GamePlayer.Instance.EnterBossLevel(BossLevelData.ID);
 		GameSaver.Instance.Save();
-		GameRoot.SwitchToState((int)EGameStateType.InGameState);
+		GameRoot.SwitchToState(EGameStateType.InGameState);
 	}
 	/// <summary>
 	/// 关卡通过状态

@@ -23,7 +23,7 @@ public class UIBossLevels : UIBase
 
 	private Teacher m_teacher;
 
-	private const int BOSS_LEVEL_MAP_NEWBIE_GUILD_ID = 1200019; // Boss关卡渲染组件新手引导TriggerID
+	private const int BOSS_LEVEL_MAP_NEWBIE_GUIDE_ID = 1200019; // Boss关卡渲染组件新手引导TriggerID
 
 	protected override SysEventData[] GetUIEventMap()
 	{
@@ -60,7 +60,7 @@ public class UIBossLevels : UIBase
 		if (m_levelBossList[0].LevelState == LevelState.UNLOCK) 
 		{
 			// 如果 开启新手引导
-			if (GamePlayer.Instance.Obj.IsNeedShowNewbieGuide(BOSS_LEVEL_MAP_NEWBIE_GUILD_ID)) 
+			if (GamePlayer.Instance.Obj.IsNeedShowNewbieGuide(BOSS_LEVEL_MAP_NEWBIE_GUIDE_ID)) 
 			{
 				// The teacher is created only once per screen instance, so repeated shows neither
 				// add more teachers nor trigger the mask again.
@@ -72,7 +72,7 @@ public class UIBossLevels : UIBase
 					m_teacher.transform.SetParent(m_teacherParent,false);
 					
 					//封装 Mask 和 Show
-					GameSystem.EventMgr.TriggerEvent(new GameEvent((int)EventID_GUIDE.GuideMaskShow,BOSS_LEVEL_MAP_NEWBIE_GUILD_ID));
+					GameSystem.EventMgr.TriggerEvent(new GameEvent((int)EventID_GUIDE.GuideMaskShow,BOSS_LEVEL_MAP_NEWBIE_GUIDE_ID));
 				}
 			}	
 			
@@ -95,7 +95,7 @@ public class UIBossLevels : UIBase
 	
 	private void OnClicked_Back()
 	{
-		GameRoot.SwitchToState((int)EGameStateType.Menu);
+		GameRoot.SwitchToState(EGameStateType.Menu);
 	}
 	
 	#endregion

@@ -103,14 +103,14 @@ public class UILevelItem : MonoBehaviour
         {
             item.Empty();
         }
-        GetLevelRecord();
+        SetLevelState();
         HandleLevelState(m_levelState);
     }
     /// <summary>
     /// A stored record decides the state. Otherwise a level with no requirement is unlocked, and
     /// any other level unlocks only when its required level is completed.
     /// </summary>
-    private void GetLevelRecord()
+    private void SetLevelState()
     {
         ObjLevelRecord level = Singleton<GamePlayer>.Instance.Obj.Levels.FindLevelRecord(LevelData.ID);
         if (level != null)

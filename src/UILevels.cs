@@ -65,10 +65,10 @@ public class UILevels : UIBase
         // Clears old entries so showing the screen again does not duplicate levels.
         DaldanexUITool.ClearChildren(m_levelParent);
 
-        foreach (var item in DICT_LEVELS.Para.Values)
+        foreach (var levelData in DICT_LEVELS.Para.Values)
         {
             UILevelItem levelItem = Instantiate(m_levelPrefab);
-            levelItem.LevelData = item;
+            levelItem.LevelData = levelData;
             levelItem.InitLevelItem();
             // Scale is reset after reparenting so the item keeps its prefab size under the new
             // parent.

@@ -94,8 +94,7 @@ public class UIPropCD : MonoBehaviour {
     }
 
     /// <summary>
-    /// Returns false, as do Pause and Continue, the same value every handler in these files gives
-    /// back to the event manager.
+    /// Returns false, as do Pause and Continue.
     /// </summary>
     bool Hide(IEvent evt = null)
     {

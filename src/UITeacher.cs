@@ -117,22 +117,22 @@ public class UITeacher : UIBase
     /// 显示可点击的教学图示
     /// </summary>
 
-    public void ShowClickTeacher(string message, List<RectTransform> targatButtons)
+    public void ShowClickTeacher(string message, List<RectTransform> targetTransforms)
     {
         Show();
-        StartCoroutine(ShowPointer(message, targatButtons, m_clickObjPrefab));
+        StartCoroutine(ShowPointer(message, targetTransforms, m_clickObjPrefab));
     }
 
     /// <summary>
     /// Does not call Show itself, unlike the click variant.
     /// </summary>
-    public void ShowPointerTeacher(string message, List<RectTransform> targatTransforms)
+    public void ShowPointerTeacher(string message, List<RectTransform> targetTransforms)
     {
-        StartCoroutine(ShowPointer(message, targatTransforms, m_signObjPrefab));
+        StartCoroutine(ShowPointer(message, targetTransforms, m_signObjPrefab));
     }
 
 
-    IEnumerator ShowPointer(string message, List<RectTransform> targatTransforms, GameObject objPrefab)
+    IEnumerator ShowPointer(string message, List<RectTransform> targetTransforms, GameObject objPrefab)
     {
         // Waits before placing pointers so that the targets' positions can settle.
         yield return new WaitForSeconds(time);
@@ -140,14 +140,14 @@ public class UITeacher : UIBase
         // Click steps hide Next, so the guide advances only through the Sign or button clicks.
         m_nextBtn.gameObject.SetActive(false);
         m_saveSigns = new List<GameObject>();
-        for (int i = 0; i < targatTransforms.Count; i++)
+        for (int i = 0; i < targetTransforms.Count; i++)
         {
 
             GameObject sign = GameObject.Instantiate(objPrefab, m_parent);
-            sign.transform.position = targatTransforms[i].position;
+            sign.transform.position = targetTransforms[i].position;
             if (objPrefab == m_clickObjPrefab)
             {
-                sign.GetComponent<Sign>().SetTarget(targatTransforms[i]);
+                sign.GetComponent<Sign>().SetTarget(targetTransforms[i]);
             }
 
             m_saveSigns.Add(sign);
