@@ -42,7 +42,7 @@ public class LinkGameConst
     public const int BOSS_LEVEL_SPEND_HEART = 2;
 
     /// <summary>刷新后会生成几个移动垃圾</summary>
-    public const int CREAT_MOVE_TRASH_TIME = 4;
+    public const int CREATE_MOVE_TRASH_COUNT = 4;
 
     /// <summary>
     /// 计算连击的委托

@@ -243,8 +243,7 @@ public class SetMapData : MonoBehaviour
                 newMapData.Cells.Add(cellData);
             }
         }
-        string
-            fileName = m_inputFieldNewFileName.text;
+        string fileName = m_inputFieldNewFileName.text;
         newMapData.Row = m_row;
         newMapData.Column = m_column;
         // Any cell with life above one sends the save down the grouping path; otherwise only
