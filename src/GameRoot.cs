@@ -11,8 +11,6 @@ public static class GameRoot
     static string s_scene;
     static int s_startEvent;
 
-
-
     public static void SwitchToState(EGameStateType state)
     {
         switch (state)
